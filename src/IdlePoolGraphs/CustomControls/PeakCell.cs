@@ -1,0 +1,11 @@
+namespace Obrotro.Console.CommonControls.IdlePoolGraphs.CustomControls
+{
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Cell representing peak hours.
+    /// </summary>
+    public class PeakCell : Control
+    {
+    }
+}
