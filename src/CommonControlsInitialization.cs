@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Obrotro.Console.Common;
 
 

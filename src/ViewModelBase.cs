@@ -12,7 +12,7 @@ using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.Services;
 using Obrotro.Console.CommonControls.PropertyChangedSupport;
 using Obrotro.Console.CommonControls.Wizard;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections;
 using System.Diagnostics;
 using System.Windows.Threading;

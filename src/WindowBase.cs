@@ -5,7 +5,7 @@ using System.Windows.Interop;
 using Obrotro.Console.Common;
 using Obrotro.Console.CommonControls.Services;
 using Obrotro.Console.CommonControls.DialogHost;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ComponentModel;
 using System.Windows.Media;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Obrotro.Console.CommonControls.DialogHost;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Diagnostics;
 using System.Windows.Threading;
 using System.ComponentModel;

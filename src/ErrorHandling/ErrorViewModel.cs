@@ -10,7 +10,7 @@ using Obrotro.Console.CommonControls.Commands;
 using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Obrotro.Console.CommonControls.Properties;
 using System.Collections.Generic;
 

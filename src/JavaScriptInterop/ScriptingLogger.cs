@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Obrotro.Console.Common;
 using Obrotro.Console.CommonControls.JavaScriptInterop.DocAttributes;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.JavaScriptInterop
 {

@@ -11,7 +11,7 @@ using Obrotro.Console.CommonControls.JavaScriptInterop.Exceptions;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
 using Obrotro.Console.CommonControls.TaskDialog;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.JavaScriptInterop
 {

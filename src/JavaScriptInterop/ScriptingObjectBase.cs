@@ -8,7 +8,7 @@ using Obrotro.Console.CommonControls.Dialogs;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
 using Obrotro.Console.CommonControls.Wizard;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.JavaScriptInterop
 {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Obrotro.Console.Common;
 using Obrotro.Console.CommonControls.JavaScriptInterop.DocAttributes;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.JavaScriptInterop
 {

@@ -6,7 +6,7 @@ namespace Obrotro.Console.CommonControls.ListControls
     using System.Globalization;
     using System.Linq.Expressions;
     using Common;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Base for group headers. Subclasses supply the ordering through CompareToInternal. Equality

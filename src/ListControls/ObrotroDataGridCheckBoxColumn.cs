@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace Obrotro.Console.CommonControls.ListControls
 {

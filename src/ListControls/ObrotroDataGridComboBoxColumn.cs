@@ -9,7 +9,7 @@ namespace Obrotro.Console.CommonControls.ListControls
     /// A Obrotro custom implementation of the DataGridComboBoxColumn.
     /// This class uses the ObrotroTextBlock as the default element
     /// </summary>
-    public class ObrotroDataGridComboBoxColumn : Microsoft.Windows.Controls.DataGridComboBoxColumn
+    public class ObrotroDataGridComboBoxColumn : System.Windows.Controls.DataGridComboBoxColumn
     {
         /// <summary>
         /// Replaces the inherited default element style with an empty style targeting
@@ -22,7 +22,7 @@ namespace Obrotro.Console.CommonControls.ListControls
         }
 
 
-        protected override FrameworkElement GenerateElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override FrameworkElement GenerateElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             // Only a column whose ElementStyle is still the metadata default picks up the themed
             // style from the cell's resources; a style set by the user is kept. Once assigned, the
@@ -40,7 +40,7 @@ namespace Obrotro.Console.CommonControls.ListControls
             return element;
         }
 
-        protected override FrameworkElement GenerateEditingElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override FrameworkElement GenerateEditingElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             if (DataGridHelper.IsDefaultValue(this, EditingElementStyleProperty))
             {

@@ -4,7 +4,7 @@ namespace Obrotro.Console.CommonControls.ListControls
     using System.Windows.Documents;
 
 
-    public class ObrotroDataGridHyperlinkColumn : Microsoft.Windows.Controls.DataGridHyperlinkColumn
+    public class ObrotroDataGridHyperlinkColumn : System.Windows.Controls.DataGridHyperlinkColumn
     {
         /// <summary>
         /// Sorting is off by default for link columns; it can still be turned on per column.
@@ -15,7 +15,7 @@ namespace Obrotro.Console.CommonControls.ListControls
         }
 
 
-        protected override FrameworkElement GenerateElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override FrameworkElement GenerateElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             if (DataGridHelper.IsDefaultValue(this, ElementStyleProperty))
             {

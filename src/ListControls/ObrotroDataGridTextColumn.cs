@@ -4,7 +4,7 @@ namespace Obrotro.Console.CommonControls.ListControls
     using System.Windows.Documents;
 
 
-    public class ObrotroDataGridTextColumn : Microsoft.Windows.Controls.DataGridTextColumn
+    public class ObrotroDataGridTextColumn : System.Windows.Controls.DataGridTextColumn
     {
         /// <summary>
         /// Cached per column instance after the first lookup, so later cells skip the resource
@@ -14,7 +14,7 @@ namespace Obrotro.Console.CommonControls.ListControls
 
 
         protected override FrameworkElement GenerateElement(
-            Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+            System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             // A user-set ElementStyle is kept; only the default value is replaced by the themed
             // style.
@@ -33,7 +33,7 @@ namespace Obrotro.Console.CommonControls.ListControls
         }
 
         protected override FrameworkElement GenerateEditingElement(
-            Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+            System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             if (DataGridHelper.IsDefaultValue(this, EditingElementStyleProperty))
             {
@@ -76,19 +76,19 @@ namespace Obrotro.Console.CommonControls.ListControls
             // Each call pairs a column property with the matching text element property, in the
             // form source, target, source property, target property.
             DataGridHelper.SyncProperties(source, target,
-                Microsoft.Windows.Controls.DataGridTextColumn.FontFamilyProperty,
+                System.Windows.Controls.DataGridTextColumn.FontFamilyProperty,
                 TextElement.FontFamilyProperty);
             DataGridHelper.SyncProperties(source, target,
-                Microsoft.Windows.Controls.DataGridTextColumn.FontSizeProperty,
+                System.Windows.Controls.DataGridTextColumn.FontSizeProperty,
                 TextElement.FontSizeProperty);
             DataGridHelper.SyncProperties(source, target,
-                Microsoft.Windows.Controls.DataGridTextColumn.FontStyleProperty,
+                System.Windows.Controls.DataGridTextColumn.FontStyleProperty,
                 TextElement.FontStyleProperty);
             DataGridHelper.SyncProperties(source, target,
-                Microsoft.Windows.Controls.DataGridTextColumn.FontWeightProperty,
+                System.Windows.Controls.DataGridTextColumn.FontWeightProperty,
                 TextElement.FontWeightProperty);
             DataGridHelper.SyncProperties(source, target,
-                Microsoft.Windows.Controls.DataGridTextColumn.ForegroundProperty,
+                System.Windows.Controls.DataGridTextColumn.ForegroundProperty,
                 TextElement.ForegroundProperty);
         }
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Obrotro.Console.CommonControls.Services;
 using Obrotro.Console.CommonControls.Properties;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.MessageDialog
 {

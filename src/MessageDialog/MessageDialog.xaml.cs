@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.Services;
 using System;

@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows;
 using Obrotro.Console.CommonControls.ErrorHandling;
 using Obrotro.Console.CommonControls.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.MessageDialog
 {

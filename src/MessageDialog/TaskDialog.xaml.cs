@@ -9,7 +9,7 @@ namespace Obrotro.Console.CommonControls.MessageDialog
             InitializeComponent();
         }
 
-        public static Services.TaskDialogTaskModel Show(Microsoft.Practices.Unity.IUnityContainer container, DialogHost.IDialogHost dialogHost, string title, Services.TaskDialogModel model)
+        public static Services.TaskDialogTaskModel Show(Unity.IUnityContainer container, DialogHost.IDialogHost dialogHost, string title, Services.TaskDialogModel model)
         {
             var vm = new TaskDialogViewModel(container, title, model);
             var dlg = new TaskDialog { DataContext = vm };

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Windows.Threading;
 using Obrotro.Console.Common;
 using Obrotro.Console.CommonControls.DialogHost;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.ProgressDisplay
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Obrotro.Console.CommonControls.AppControls;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 namespace Obrotro.Console.CommonControls.RemoteIdentity

@@ -8,7 +8,7 @@ using Obrotro.Console.Common;
 using Obrotro.Console.Common.Services;
 using Obrotro.Console.CommonControls.Commands;
 using Obrotro.Console.CommonControls.Properties;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.RemoteIdentity
 {

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Obrotro.Console.Common.Services;
 using Obrotro.Console.CommonControls.Commands;
 using Obrotro.Console.CommonControls.Properties;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.RemoteIdentity
 {

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Obrotro.Console.Common;
 using Obrotro.Console.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.RemoteIdentity
 {

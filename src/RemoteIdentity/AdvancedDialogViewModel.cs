@@ -10,7 +10,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
     using Obrotro.Console.Common.Services;
     using Obrotro.Console.CommonControls.Commands;
     using Obrotro.Console.CommonControls.ListControls;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Dialog view model for the advanced account search. A search runs on a background task and

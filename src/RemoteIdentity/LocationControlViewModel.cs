@@ -6,7 +6,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
     using Obrotro.Console.Common;
     using Obrotro.Console.Common.Services;
     using Obrotro.Console.CommonControls.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Location and object-type state shared with the search dialogs. AccountType is fixed at

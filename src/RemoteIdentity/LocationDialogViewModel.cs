@@ -11,7 +11,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
     using Obrotro.Console.Common.Services;
     using Obrotro.Console.CommonControls.Commands;
     using Obrotro.Console.CommonControls.TreeViewSupport;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Dialog that shows directory locations as a tree expanded on demand, starting from the given

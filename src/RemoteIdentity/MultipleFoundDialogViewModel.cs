@@ -7,7 +7,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
     using System.Windows.Input;
     using Obrotro.Console.Common;
     using Obrotro.Console.CommonControls.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Lets the user choose among several accounts that matched one name. The given collection is

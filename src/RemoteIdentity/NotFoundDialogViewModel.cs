@@ -2,7 +2,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
 {
     using System;
     using Obrotro.Console.CommonControls.Commands;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using System.Windows.Input;
 

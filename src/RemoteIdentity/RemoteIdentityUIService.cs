@@ -4,7 +4,7 @@ using Obrotro.Console.Common;
 using Obrotro.Console.Common.Services;
 using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.RemoteIdentity
 {

@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.SummaryBoxControl
 {

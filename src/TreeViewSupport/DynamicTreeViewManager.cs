@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
 using Obrotro.Console.Common;
-using Microsoft.Practices.Unity;
+using Unity;
 using Obrotro.Console.CommonControls.Properties;
 
 namespace Obrotro.Console.CommonControls.TreeViewSupport

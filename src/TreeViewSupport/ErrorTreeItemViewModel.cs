@@ -1,5 +1,5 @@
 using Obrotro.Console.CommonControls.Properties;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.TreeViewSupport
 {

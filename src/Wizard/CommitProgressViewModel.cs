@@ -4,7 +4,7 @@ namespace Obrotro.Console.CommonControls.Wizard
     using System.Linq;
     using Obrotro.Console.Common;
     using Obrotro.Console.CommonControls.ProgressDisplay;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Justification: This class looks similar to ProgressViewModel,but with committing logic

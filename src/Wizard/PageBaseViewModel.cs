@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Windows.Input;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.Wizard
 {
@@ -24,7 +25,7 @@ namespace Obrotro.Console.CommonControls.Wizard
 
         #region Constructor
 
-        protected PageBaseViewModel(Microsoft.Practices.Unity.IUnityContainer container)
+        protected PageBaseViewModel(Unity.IUnityContainer container)
             : base(container)
         {
             // Starts at -1, which no container position uses, so the page counts as unplaced until

@@ -8,7 +8,7 @@ namespace Obrotro.Console.CommonControls.Wizard
         /// Watches the IsNextEnabled of whatever page Subpage currently holds, so that this page's
         /// Next button follows it.
         /// </summary>
-        protected PageBaseWithSubpageViewModel(Microsoft.Practices.Unity.IUnityContainer container) : base(container)
+        protected PageBaseWithSubpageViewModel(Unity.IUnityContainer container) : base(container)
         {
             RegisterOnPropertyChangedHandler(()=>Subpage.IsNextEnabled, SubPageNextEnabledChanged);
         }

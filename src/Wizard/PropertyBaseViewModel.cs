@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 using Obrotro.Console.CommonControls.Commands;
 using Obrotro.Console.CommonControls.Resources;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.Wizard
 {

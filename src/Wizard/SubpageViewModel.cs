@@ -1,6 +1,6 @@
 using Obrotro.Console.CommonControls.Resources;
 using Obrotro.Console.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Obrotro.Console.CommonControls.Wizard
 {

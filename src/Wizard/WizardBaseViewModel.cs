@@ -1,6 +1,6 @@
 using Obrotro.Console.Common.Properties;
 using Obrotro.Console.CommonControls.SummaryBoxControl;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.ComponentModel;
 using System.Linq;
