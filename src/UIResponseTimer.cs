@@ -55,7 +55,7 @@ namespace Obrotro.Console.CommonControls
             // reported, but one taking 501 ms is.
             if (elapsedTime > _maxDelay)
             {
-                var message = string.Format(CultureInfo.InvariantCulture, "UI Operation '{0}' took took longer than {1}ms ({2}ms)", _uiName, _maxDelay, elapsedTime);
+                var message = string.Format(CultureInfo.InvariantCulture, "UI Operation '{0}' took longer than {1}ms ({2}ms)", _uiName, _maxDelay, elapsedTime);
                 // With the single-argument constructor the logger is null, so the message is built
                 // but never written.
                 if (_logger != null)
