@@ -57,9 +57,9 @@ namespace Obrotro.Console.CommonControls
         /// The close request is raised first so the window's DialogResult is set, and only then are
         /// operations canceled and resources cleaned up.
         /// </summary>
-        protected void Close(bool canceled)
+        protected void Close(bool isCanceled = false)
         {
-            OnRequestClose(canceled);
+            OnRequestClose(isCanceled);
             CancelOperations(true);
             CleanUpResources();
         }

@@ -139,7 +139,7 @@ namespace Obrotro.Console.CommonControls
         /// Returns the index of the row presenter's child that contains the given item, or -1 when
         /// the item is not inside a GridViewRowPresenter.
         /// </summary>
-        public static int GetColumnIndexInListView(DependencyObject itemInListView)
+        public static int GetColumnIndexInListView(this DependencyObject itemInListView)
         {
             DependencyObject gvRowPresenter = itemInListView;
             DependencyObject parent = gvRowPresenter.SafeGetParent();

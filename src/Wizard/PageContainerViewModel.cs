@@ -6,7 +6,6 @@ using System.Linq;
 using Unity;
 using System;
 using System.Collections.Generic;
-using Obrotro.Console.CommonControls.Resources;
 using Obrotro.Console.Common;
 using Obrotro.Console.Common.Properties;
 using Obrotro.Console.CommonControls.Services;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Input;
 using Obrotro.Console.CommonControls.Commands;
-using Obrotro.Console.CommonControls.Resources;
 using Unity;
 
 namespace Obrotro.Console.CommonControls.Wizard

@@ -1,4 +1,3 @@
-using Obrotro.Console.CommonControls.Resources;
 using Obrotro.Console.Common.Services;
 using Unity;
 

@@ -81,11 +81,23 @@ namespace Obrotro.Console.CommonControls.Wizard
             // index changes.
             this.RegisterOnPropertyChangedHandler(() => IsOnLastPage, UpdateNavigationButtonsState);
             CurrentPageIndexChanged += (s, e) => UpdateNavigationButtonsState();
+
+            // The wizard window's summary box is rebuilt from the pages when the window opens and
+            // on every later change of the current page.
+            Summary = new SummaryBoxViewModel(container);
+            Summary.SummaryUpdateRequest += (s, e) => GenerateSummary(Summary);
+            Loaded += (s, e) => Summary.UpdateSummary();
+            CurrentPageIndexChanged += (s, e) => { if (IsVisible) Invoke(Summary.UpdateSummary); };
         }
 
         #endregion
 
         #region ISummaryProvider members
+        /// <summary>
+        /// The summary shown in the wizard window, filled by GenerateSummary.
+        /// </summary>
+        public SummaryBoxViewModel Summary { get; private set; }
+
         /// <summary>
         /// Builds the summary from visible pages only, in page order. The before and after hooks
         /// run for every visible page, even one that adds nothing itself. A null summary throws.

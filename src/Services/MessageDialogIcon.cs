@@ -1,0 +1,13 @@
+namespace Obrotro.Console.CommonControls.Services
+{
+    /// <summary>
+    /// The icon a message dialog shows.
+    /// </summary>
+    public enum MessageDialogIcon
+    {
+        Message,
+        Warning,
+        Error,
+        Question
+    }
+}
