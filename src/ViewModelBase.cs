@@ -437,10 +437,7 @@ namespace Obrotro.Console.CommonControls
             Dispatcher.VerifyAccess();
             lock (_backgroundOperationsLock)
             {
-                if (_backgroundOperations == null)
-                {
-                    return;
-                }
+                EnsureBackgroundOperations();
 
                 TraceMsg(GetType() + ".CancelOperations() :");
                 if (preventNewOperations)

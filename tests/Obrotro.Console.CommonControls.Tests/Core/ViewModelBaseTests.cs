@@ -147,6 +147,19 @@ namespace Obrotro.Console.CommonControls.Tests.Core
         }
 
         [Fact]
+        public void CancelOperationsWithNothingRegisteredStillCancelsLaterOperations()
+        {
+            var vm = new PersonViewModel(TestContainer.Create());
+
+            vm.Cancel(true);
+            var later = new Canceller(true);
+            vm.Register(later);
+
+            Assert.True(later.Canceled);
+            Assert.Throws<OperationCanceledException>(() => vm.Verify());
+        }
+
+        [Fact]
         public void CancelOperationsWithoutPreventingLeavesLaterOperationsRunning()
         {
             var vm = new PersonViewModel(TestContainer.Create());
