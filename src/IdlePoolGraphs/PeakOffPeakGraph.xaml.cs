@@ -304,6 +304,7 @@ namespace Obrotro.Console.CommonControls.IdlePoolGraphs
             // during a drag.
             PeakGraph.CaptureMouse();
             _dragStartingColumnPosition = ColumnMouseIsIn(e.MouseDevice.GetPosition(PeakGraph));
+            _dragStartingColumnPosition = _dragStartingColumnPosition > 23 ? 23 : _dragStartingColumnPosition;
 
             PeakGraph.Focus();
 
@@ -380,6 +381,7 @@ namespace Obrotro.Console.CommonControls.IdlePoolGraphs
             {
                 if (_dragCell != null)
                 {
+                    PeakGraph.ReleaseMouseCapture();
                     PeakGraph.Children.Remove(_dragCell);
                     _dragCell = null;
                 }
@@ -412,6 +414,7 @@ namespace Obrotro.Console.CommonControls.IdlePoolGraphs
                 var columnPosition = Grid.GetColumn(_focusCell);
                 // Flips the focused hour in the list in place.
                 this.PeakHours[columnPosition] = !this.PeakHours[columnPosition];
+                this.DrawPeakHours();
             }
         }
 
