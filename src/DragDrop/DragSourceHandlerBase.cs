@@ -161,8 +161,9 @@ namespace Obrotro.Console.CommonControls.DragDrop
                         }
 
                         // Blocks until the drop or cancel. During the drag, QueryContinueDrag
-                        // keeps moving the preview window. Only Move is offered.
-                        var effects = System.Windows.DragDrop.DoDragDrop(element, _dragData.Data, DragDropEffects.Move);
+                        // keeps moving the preview window. The effects that the caller put in
+                        // DragData are offered.
+                        var effects = System.Windows.DragDrop.DoDragDrop(element, _dragData.Data, _dragData.DragEffects);
                         // The preview is closed before OnDragComplete runs, so it never lingers
                         // while the callback works.
                         CloseAndRemoveDragWindow();

@@ -200,6 +200,16 @@ namespace Obrotro.Console.CommonControls.ListControls
                 // RemovedItemFromCheckedItems are ignored so they do not feed back.
                 return;
             }
+
+            // Each item that the change touches takes the check state of its membership; a reset
+            // does that for every enabled item of the list.
+            IEnumerable<ViewModelBase> touchedItems = e.Action == NotifyCollectionChangedAction.Reset
+                ? _listControl.Items.OfType<ViewModelBase>().Where(vm => vm.IsEnabled)
+                : (e.OldItems ?? new ViewModelBase[0]).OfType<ViewModelBase>().Concat((e.NewItems ?? new ViewModelBase[0]).OfType<ViewModelBase>());
+            foreach (ViewModelBase viewModelBase in touchedItems.ToList())
+            {
+                viewModelBase.IsChecked = _listControl.CheckedItems.Contains(viewModelBase);
+            }
         }
         #endregion Callbacks
 

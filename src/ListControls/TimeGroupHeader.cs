@@ -102,7 +102,7 @@ namespace Obrotro.Console.CommonControls.ListControls
             // future dates included, goes to Today.
             DateTime today = DateTime.Now.Date;
             DateTime yesterday = today.AddDays(-1);
-            DateTime firstOfThisMonth = today - TimeSpan.FromDays(DateTime.Now.Date.Day);
+            DateTime firstOfThisMonth = today.AddDays(1 - today.Day);
             DateTime firstOfLastMonth = firstOfThisMonth.AddMonths(-1);
             DateTime firstOfTwoMonthsAgo = firstOfLastMonth.AddMonths(-1);
             DateTime firstOfThreeMonthsAgo = firstOfTwoMonthsAgo.AddMonths(-1);

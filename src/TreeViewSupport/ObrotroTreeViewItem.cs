@@ -101,7 +101,7 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
         {
             // The nearest tree or item ancestor decides the indent; the parent's own indent is
             // read as already set, so ancestors must be calculated first.
-            DependencyObject parent = WpfExtensions.FindVisualParent<DependencyObject>(d, x => x is TreeViewItem || x is TreeView);
+            DependencyObject parent = WpfExtensions.FindVisualParent(d, x => x is TreeViewItem || x is TreeView);
 
             TreeViewItem treeViewItem = parent as TreeViewItem;
             if (parent is TreeView)
