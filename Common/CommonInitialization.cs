@@ -22,6 +22,7 @@ namespace Obrotro.Console.Common
 
             container.RegisterInstance<ICommonLog>(new TraceLog());
             container.RegisterInstance<IAnalyticsService>(new LogAnalyticsService(container));
+            container.RegisterInstance<IActiveDirectoryService>(new ActiveDirectoryService());
             container.RegisterInstance(new InitializedMarker());
         }
 

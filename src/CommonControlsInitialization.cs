@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.MessageDialog;
+using Obrotro.Console.CommonControls.RemoteIdentity;
 using Obrotro.Console.CommonControls.Services;
 using Unity;
 using Obrotro.Console.Common;
@@ -159,7 +160,7 @@ namespace Obrotro.Console.CommonControls
                     // every later Resolve returns these same objects.
                     container.RegisterInstance(dispatcher);
                     container.RegisterInstance<ITextFileService>(new TextFileService(container));
-                    container.RegisterInstance<IActiveDirectoryUIService>(new ActiveDirectoryUIService(container));
+                    container.RegisterInstance<IActiveDirectoryUIService>(new RemoteIdentityUIService(container));
                     container.RegisterInstance<ICredentialsUIService>(new CredentialsUIService(container));
                     container.RegisterInstance<IWebBrowserService>(new WebBrowserService(container));
                     // Gives code that posts through SynchronizationContext a way back onto the UI

@@ -4,13 +4,11 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Obrotro.Console.Common;
-using Obrotro.Console.CommonControls.Dialogs;
 using Obrotro.Console.CommonControls.ErrorHandling;
 using Obrotro.Console.CommonControls.JavaScriptInterop.DocAttributes;
 using Obrotro.Console.CommonControls.JavaScriptInterop.Exceptions;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
-using Obrotro.Console.CommonControls.TaskDialog;
 using Unity;
 
 namespace Obrotro.Console.CommonControls.JavaScriptInterop

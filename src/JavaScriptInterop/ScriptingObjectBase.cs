@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Obrotro.Console.Common;
 using Obrotro.Console.CommonControls.DialogHost;
-using Obrotro.Console.CommonControls.Dialogs;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
 using Obrotro.Console.CommonControls.Wizard;

@@ -107,7 +107,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
                             return Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.ObjectType_Users;
                         case AccountType.Group:
                             return Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.ObjectType_Groups;
-                        case AccountType.UserGroup:
+                        case AccountType.UserOrGroup:
                             return Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.ObjectType_UsersGroups;
                         default:
                             break;
@@ -122,7 +122,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
                         return Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.ObjectType_User;
                     case AccountType.Group:
                         return Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.ObjectType_Group;
-                    case AccountType.UserGroup:
+                    case AccountType.UserOrGroup:
                         return Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.ObjectType_UserGroup;
                     default:
                         break;
@@ -146,7 +146,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
             this._locationsCommand.CanExecute = this.IsEnabled;
             // Object types can be changed only when the control was created for users and groups
             // together; every other type stays fixed.
-            this._objectTypesCommand.CanExecute = this.IsEnabled && this.AccountType == AccountType.UserGroup;
+            this._objectTypesCommand.CanExecute = this.IsEnabled && this.AccountType == AccountType.UserOrGroup;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
         /// <inheritdoc />
         public IList<ADAccountModel> ShowUserAndGroupPicker(IDialogHost dialogHost, bool allowMultiple)
         {
-            var viewModel = new AccountPickerDialogViewModel(Container, AccountType.UserAndGroups, allowMultiple);
+            var viewModel = new AccountPickerDialogViewModel(Container, AccountType.UserOrGroup, allowMultiple);
             return ShowAccountPicker(dialogHost, viewModel);
         }
 
