@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Windows.Threading;
 using Obrotro.Console.Common;
 using Obrotro.Console.CommonControls.DialogHost;
 using Obrotro.Console.CommonControls.ProgressDisplay;
@@ -58,7 +59,7 @@ namespace Obrotro.Console.CommonControls.Services
         /// <inheritdoc/>
         public void ShowWarning(IDialogHost dialogHost, Exception exception)
         {
-            MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, exception, DialogContentControlButton.Ok, MessageDialogIcon.Warning);
+            OnUIThread(() => MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, exception, DialogContentControlButton.Ok, MessageDialogIcon.Warning));
         }
 
         /// <inheritdoc/>
@@ -70,7 +71,7 @@ namespace Obrotro.Console.CommonControls.Services
         /// <inheritdoc/>
         public void ShowError(IDialogHost dialogHost, Exception exception)
         {
-            MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, exception, DialogContentControlButton.Ok, MessageDialogIcon.Error);
+            OnUIThread(() => MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, exception, DialogContentControlButton.Ok, MessageDialogIcon.Error));
         }
 
         /// <inheritdoc/>
@@ -112,7 +113,7 @@ namespace Obrotro.Console.CommonControls.Services
         /// <inheritdoc/>
         public MessageDialogButton ShowOkCancelCustom(IDialogHost dialogHost, object message, string customButtonText, Func<bool> customButtonHandler)
         {
-            return MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, message, customButtonText, customButtonHandler, DialogContentControlButton.OkCancel, MessageDialogIcon.Question);
+            return OnUIThread(() => MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, message, customButtonText, customButtonHandler, DialogContentControlButton.OkCancel, MessageDialogIcon.Question));
         }
 
         /// <inheritdoc/>
@@ -124,12 +125,22 @@ namespace Obrotro.Console.CommonControls.Services
         /// <inheritdoc/>
         public MessageDialogButton ShowCloseCustomMessage(IDialogHost dialogHost, string message, string customButtonText, Func<bool> customButtonHandler)
         {
-            return MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, message, customButtonText, customButtonHandler, DialogContentControlButton.Close, MessageDialogIcon.Message);
+            return OnUIThread(() => MessageDialog.MessageDialog.Show(_container, dialogHost, DefaultDialogTitle, message, customButtonText, customButtonHandler, DialogContentControlButton.Close, MessageDialogIcon.Message));
         }
 
         private MessageDialogButton Show(IDialogHost dialogHost, string title, object message, DialogContentControlButton buttons, MessageDialogIcon icon)
         {
-            return MessageDialog.MessageDialog.Show(_container, dialogHost, title, message, buttons, icon);
+            return OnUIThread(() => MessageDialog.MessageDialog.Show(_container, dialogHost, title, message, buttons, icon));
+        }
+
+        /// <summary>
+        /// Message dialogs are windows and view models of the UI thread; a caller on a worker
+        /// thread (a page's commit, a progress operation) has the dialog shown there and waits.
+        /// </summary>
+        private T OnUIThread<T>(Func<T> show)
+        {
+            var dispatcher = _container.Resolve<Dispatcher>();
+            return dispatcher.CheckAccess() ? show() : dispatcher.Invoke(show);
         }
 
         #endregion
