@@ -28,6 +28,8 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
         {
             this.LocationControlViewModel = location;
             this.SelectionMode = allowMultiple ? SelectionMode.Extended : SelectionMode.Single;
+            // A "starts with" search unless the user picks the exact lookup in the view's combo box.
+            this.QueryOperation = Obrotro.Console.CommonControls.Properties.RemoteIdentityResources.AdvancedDialogView_Query_StartsWith;
 
             this._okCommand = this.NewSimpleCommand(this.OkHandler);
             this._findCommand = this.NewSimpleCommand(this.FindNowHandler);

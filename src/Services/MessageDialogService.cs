@@ -134,13 +134,14 @@ namespace Obrotro.Console.CommonControls.Services
         }
 
         /// <summary>
-        /// Message dialogs are windows and view models of the UI thread; a caller on a worker
-        /// thread (a page's commit, a progress operation) has the dialog shown there and waits.
+        /// A message box is a window, which only the UI thread can create; callers on worker threads
+        /// (a progress window's operation, a background task's error) get theirs through the dispatcher.
         /// </summary>
         private T OnUIThread<T>(Func<T> show)
         {
-            var dispatcher = _container.Resolve<Dispatcher>();
-            return dispatcher.CheckAccess() ? show() : dispatcher.Invoke(show);
+            var result = default(T);
+            DispatcherHelpers.InvokeUntimedWithoutExceptionHandling(_container.Resolve<Dispatcher>(), () => result = show());
+            return result;
         }
 
         #endregion
