@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
-using System.Windows.Threading;
-using Obrotro.Console.Common;
 using Obrotro.Console.Common.Services;
 using Obrotro.Console.CommonControls.RemoteIdentity;
+using Obrotro.Console.CommonControls.Tests.Core;
 using Unity;
 using Xunit;
 
@@ -16,13 +15,7 @@ namespace Obrotro.Console.CommonControls.Tests.RemoteIdentity
     /// </summary>
     public class RemoteIdentityTests
     {
-        private readonly IUnityContainer _container = new UnityContainer();
-
-        public RemoteIdentityTests()
-        {
-            CommonInitialization.Initialize(_container);
-            _container.RegisterInstance(Dispatcher.CurrentDispatcher);
-        }
+        private readonly IUnityContainer _container = TestContainer.Create();
 
         [Fact]
         public void VerifyInitializedThrowsWhenTheLibraryWasNotInitialized()
