@@ -110,6 +110,7 @@ namespace Obrotro.Console.CommonControls.ErrorHandling
                 // The URL is inserted into the markup as it is. CurrentCulture applies only to the
                 // localized "learn more" label.
                 SupportLinkMarkup = string.Format(CultureInfo.CurrentCulture, "<HyperLink Link=\"{0}\">{1}</HyperLink>", learnMoreUrl, ControlResources.MessageDialog_LearnMore);
+                LaunchLearnMoreCommand = NewSimpleCommand(() => Container.Resolve<IWebBrowserService>().Launch(new Uri(learnMoreUrl)));
             }
         }
 
@@ -195,6 +196,11 @@ namespace Obrotro.Console.CommonControls.ErrorHandling
         }
 
         public string SupportLinkMarkup { get; private set; }
+
+        /// <summary>
+        /// Opens the learn-more URL of SupportLinkMarkup in the browser; null when there is none.
+        /// </summary>
+        public ICommand LaunchLearnMoreCommand { get; private set; }
 
         private void ShowErrorDetailsHandler()
         {

@@ -77,6 +77,7 @@ namespace Obrotro.Console.CommonControls.MessageDialog
             LaunchErrorReportCommand = error.LaunchErrorArticleCommand;
             ShowErrorReportCommand = error.ShowErrorReportCommand;
             SupportLinkMarkup = error.SupportLinkMarkup;
+            LaunchLearnMoreCommand = error.LaunchLearnMoreCommand;
             Title = title;
             _error = error;
             InfoIcon = icon;
@@ -257,6 +258,11 @@ namespace Obrotro.Console.CommonControls.MessageDialog
         /// Show error report command
         /// </summary>
         public System.Windows.Input.ICommand ShowErrorReportCommand { get; private set; }
+
+        /// <summary>
+        /// Opens the learn-more URL of the support link
+        /// </summary>
+        public System.Windows.Input.ICommand LaunchLearnMoreCommand { get; private set; }
 
         /// <summary>
         /// custom button visibility

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Obrotro.Console.CommonControls.MessageDialog;
 using Obrotro.Console.CommonControls.Services;
+using Unity;
 using Xunit;
 
 namespace Obrotro.Console.CommonControls.Tests.Core
@@ -86,6 +87,27 @@ namespace Obrotro.Console.CommonControls.Tests.Core
 
             Assert.Equal(string.Join(NewLine, "[Error Dialog]", "", "[Content]", "Broken", "", "[Details]", vm.ErrorInfo.DetailsText, "", "[Close]", ""), vm.GenerateClipboardText());
             Assert.True(vm.IsViewDetailsEnabled);
+        }
+
+        private sealed class RecordingBrowser : IWebBrowserService
+        {
+            public readonly List<Uri> Opened = new List<Uri>();
+
+            public void Launch(Uri uri) => Opened.Add(uri);
+        }
+
+        [Fact]
+        public void LearnMoreOpensTheHelpLinkOfTheException()
+        {
+            var container = TestContainer.Create();
+            var browser = new RecordingBrowser();
+            container.RegisterInstance<IWebBrowserService>(browser);
+            var vm = new MessageDialogViewModel(container, "Title", new InvalidOperationException("Broken") { HelpLink = "https://help.example/broken" }, DialogContentControlButton.Close, MessageDialogIcon.Error);
+
+            Assert.True(vm.HasSupportLink);
+            vm.LaunchLearnMoreCommand.Execute(null);
+
+            Assert.Equal(new[] { new Uri("https://help.example/broken") }, browser.Opened);
         }
     }
 }
