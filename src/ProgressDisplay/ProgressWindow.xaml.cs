@@ -43,7 +43,7 @@ namespace Obrotro.Console.CommonControls.ProgressDisplay
 
         private static void ProgressWindowPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.F4)
+            if ((e.Key == Key.System ? e.SystemKey : e.Key) == Key.F4)
             {
                 e.Handled = true;
             }
