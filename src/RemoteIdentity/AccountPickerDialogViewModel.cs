@@ -124,6 +124,8 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
             var advancedViewModel = new AdvancedDialogViewModel(Container, LocationControlViewModel, _allowMultiple, WindowTitle);
             if (Show(advancedViewModel))
             {
+                // The names typed since the last Check Names are read from the view first.
+                OnPrepareResolution();
                 // Except relies on AccountViewModel equality (SID when resolved, name otherwise),
                 // so accounts already listed are not added twice.
                 AccountNames.AddRange(advancedViewModel.SelectedAccounts.Except(AccountNames));
