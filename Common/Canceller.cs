@@ -4,8 +4,8 @@ using Obrotro.Console.Common.ServiceOperation;
 namespace Obrotro.Console.Common
 {
     /// <summary>
-    /// A cancellation flag for a long operation. <see cref="CanCancel"/> enables the Cancel button of
-    /// the progress window; <see cref="Cancel"/> sets <see cref="Canceled"/>, which the operation polls.
+    /// A cancellation flag for a long operation. The progress window enables its Cancel button when the
+    /// operation has a canceller; <see cref="Cancel"/> sets <see cref="Canceled"/>, which the operation polls.
     /// </summary>
     public class Canceller : ICancellable, INotifyPropertyChanged
     {
