@@ -466,8 +466,6 @@ namespace Obrotro.Console.CommonControls
         {
             TraceMsg(GetType() + ".RegisterCancelableOperation(" + cancellableOperation + ")");
 
-            EnsureBackgroundOperations();
-
             lock (_backgroundOperationsLock)
             {
                 // After CancelOperations(true), a new operation is cancelled immediately and never
@@ -478,6 +476,8 @@ namespace Obrotro.Console.CommonControls
                     return;
                 }
 
+                // Under the lock, since CancelOperations drops the set.
+                EnsureBackgroundOperations();
                 _backgroundOperations.Add(cancellableOperation);
             }
         }
@@ -492,7 +492,8 @@ namespace Obrotro.Console.CommonControls
 
             lock (_backgroundOperationsLock)
             {
-                if (_backgroundOperations.Contains(cancellableOperation))
+                // CancelOperations may have dropped the set since the check above.
+                if (_backgroundOperations != null && _backgroundOperations.Contains(cancellableOperation))
                 {
                     _backgroundOperations.Remove(cancellableOperation);
                 }
@@ -1008,12 +1009,12 @@ namespace Obrotro.Console.CommonControls
             }
             catch (Exception ex)
             {
-                // Invoke makes the dialog open on the UI thread whichever thread raised the
-                // change.
-                Invoke(() =>
+                // BeginInvoke opens the dialog on the UI thread after the notification is over,
+                // whichever thread raised the change.
+                Dispatcher.BeginInvoke(new Action(() =>
                 {
                     ShowErrorMessage(ex);
-                });
+                }));
             }
         }
 
@@ -1050,6 +1051,7 @@ namespace Obrotro.Console.CommonControls
                 // own target.
                 RegisterOnPropertyChangedHandler(sourceProperty, () => 
                 {
+                    LogLinkDependentPropertyNotification(sourceProperty, targetPropertyName);
                     OnPropertyChanged(targetPropertyName);
                 });
             }
