@@ -105,13 +105,17 @@ namespace Obrotro.Console.CommonControls.PropertyChangedSupport
         }
 
         /// <summary>
-        /// Tears down this node and its whole subtree: each node drops its object from
-        /// objectToNodes and unsubscribes before its children are deleted.
+        /// Tears down this node and its whole subtree: each node drops itself from its object's entry
+        /// in objectToNodes and unsubscribes before its children are deleted.
         /// </summary>
         internal void Delete(IDictionary<object, ICollection<ListenerNode>> objectToNodes)
         {
-            // Removes the entire entry for this object, including any other nodes listed under it.
-            objectToNodes.Remove(this.ReferencedObject);
+            // Other nodes of the same object stay listed; the entry goes with its last node.
+            ICollection<ListenerNode> nodes;
+            if (objectToNodes.TryGetValue(this.ReferencedObject, out nodes) && nodes.Remove(this) && nodes.Count == 0)
+            {
+                objectToNodes.Remove(this.ReferencedObject);
+            }
             this.RemoveListener();
             if (_subNodes != null)
             {
@@ -290,6 +294,14 @@ namespace Obrotro.Console.CommonControls.PropertyChangedSupport
                     {
                         logger.TraceMsg(indent + "  " + leaflisten.PropertyName);
                     }
+                }
+            }
+
+            if (node._subNodes != null)
+            {
+                foreach (var subNode in node._subNodes)
+                {
+                    ListenerNode.DumpListenerHierarchy(logger, subNode.Key, subNode.Value, indentLevel + 1);
                 }
             }
         }

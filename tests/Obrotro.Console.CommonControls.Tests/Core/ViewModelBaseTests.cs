@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Obrotro.Console.Common;
 using Obrotro.Console.Common.ServiceOperation;
+using Obrotro.Console.CommonControls.PropertyChangedSupport;
 using Unity;
 using Xunit;
 
@@ -204,6 +205,24 @@ namespace Obrotro.Console.CommonControls.Tests.Core
             Assert.False(vm.IsSelected);
             Assert.Empty(events);
             Assert.Empty(changes);
+        }
+    
+        [Fact]
+        public void DeletingOneOfTwoNodesOfAnObjectKeepsTheOtherListed()
+        {
+            var shared = new object();
+            var first = new ListenerNode((s, e) => { }, "First", shared);
+            var second = new ListenerNode((s, e) => { }, "Second", shared);
+            var objectToNodes = new Dictionary<object, ICollection<ListenerNode>>
+            {
+                { shared, new List<ListenerNode> { first, second } }
+            };
+
+            first.Delete(objectToNodes);
+            Assert.Equal(new[] { second }, objectToNodes[shared]);
+
+            second.Delete(objectToNodes);
+            Assert.Empty(objectToNodes);
         }
     }
 }
