@@ -60,7 +60,6 @@ namespace Obrotro.Console.CommonControls
             string text = newText;
 
             Run newRun = new Run();
-            textControl.Inlines.Add(newRun);
 
             int iStart, iEnd;
 
@@ -84,6 +83,14 @@ namespace Obrotro.Console.CommonControls
                 }
 
                 iEnd = text.IndexOf('>', iStart);
+                // A '<' that no '>' closes is shown as it is, with the text after it.
+                if (iEnd == -1)
+                {
+                    newRun.Text = text.Substring(iStart);
+                    textControl.Inlines.Add(newRun);
+                    break;
+                }
+
                 // <B> makes the pending run bold. After each text segment a new, normal-weight run
                 // starts, so </B> needs no action. For example, "Name: <B>x</B> done" gives "Name:
                 // " normal, "x" bold, " done" normal.
