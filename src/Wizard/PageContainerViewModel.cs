@@ -548,8 +548,8 @@ namespace Obrotro.Console.CommonControls.Wizard
         }
 
         /// <summary>
-        /// On the last page this returns the current index unchanged. Example: with 3 pages,
-        /// current index 0, and page 1 hidden, the result is 2.
+        /// On the last page, or when every later page is hidden, this returns the current index
+        /// unchanged. Example: with 3 pages, current index 0, and page 1 hidden, the result is 2.
         /// </summary>
         protected int GetNextPageIndex()
         {
@@ -559,9 +559,9 @@ namespace Obrotro.Console.CommonControls.Wizard
                 do
                 {
                     index++;
-                } while (!Pages[index].CombinedVisibility);
+                } while (index < Pages.Count && !Pages[index].CombinedVisibility);
             }
-            return index;
+            return index < Pages.Count ? index : CurrentPageIndex;
         }
 
         /// <summary>
