@@ -33,7 +33,13 @@ namespace Obrotro.Console.CommonControls
             if (IsClr4OrLater())
             {
                 ResourceDictionary cachedResourceDictionary;
-                if (ResourceDictionaries.TryGetValue(currentDispatcher, out cachedResourceDictionary))
+                bool isCached;
+                // Each UI thread constructs its own dictionaries, so the shared cache is locked.
+                lock (ResourceDictionaries)
+                {
+                    isCached = ResourceDictionaries.TryGetValue(currentDispatcher, out cachedResourceDictionary);
+                }
+                if (isCached)
                 {
                     // Later instances on the same thread merge the first loaded dictionary instead
                     // of parsing the XAML again.
@@ -43,7 +49,10 @@ namespace Obrotro.Console.CommonControls
 
                 Source = new Uri(pathString);
                 // The first instance on each thread becomes the cached copy.
-                ResourceDictionaries.Add(currentDispatcher, this);
+                lock (ResourceDictionaries)
+                {
+                    ResourceDictionaries.Add(currentDispatcher, this);
+                }
             }
             else
             {
