@@ -191,12 +191,11 @@ namespace Obrotro.Console.CommonControls.JavaScriptInterop
             var propertyName = methodInfo.Name.Substring(4);
             var returnType = methodInfo.ReturnType;
             object getPropertyValue;
-            // A missing property yields the default for value types. Activator.CreateInstance
-            // throws when the return type is a reference type with no parameterless constructor.
+            // A missing property yields the default of the return type: null for a reference type.
             return new ReturnMessage(
               _jsData.TryGetValue(propertyName, out getPropertyValue) 
               ? WrapObject(getPropertyValue, returnType) 
-              : Activator.CreateInstance(returnType), null, 0, null, methodCallAsMessage);
+              : returnType.IsValueType ? Activator.CreateInstance(returnType) : null, null, 0, null, methodCallAsMessage);
           }
         }
         throw new NotSupportedException();

@@ -123,8 +123,10 @@ namespace Obrotro.Console.CommonControls.JavaScriptInterop
       Log.TraceMsg("ShowHtmlWindow({0}, {1}, {2}, {3}, callback)", uri, windowTitle, width, height);
       var callback = JSFunction.GetAction<bool>(jsCallback);
       Uri realUri;
-      // The result of TryCreate is ignored, so a string that does not parse leaves realUri null.
-      Uri.TryCreate(uri, UriKind.RelativeOrAbsolute, out realUri);
+      if (!Uri.TryCreate(uri, UriKind.RelativeOrAbsolute, out realUri))
+      {
+        throw new ArgumentException("The address is not a valid URI", nameof(uri));
+      }
       if (!realUri.IsAbsoluteUri)
       {
         realUri = new Uri(BaseUri, realUri);
