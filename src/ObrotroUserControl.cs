@@ -14,7 +14,8 @@ namespace Obrotro.Console.CommonControls
             Size measuredSize = base.MeasureOverride(constraint);
 
             //In StackPanel shrink the desired size to available size when VerticalAlignment is Stretch.
-            if (this.VerticalAlignment == VerticalAlignment.Stretch)
+            //An unbounded height (a vertical StackPanel or ScrollViewer) keeps the content height.
+            if (this.VerticalAlignment == VerticalAlignment.Stretch && !double.IsInfinity(constraint.Height))
             {
                 // Replaces the content height with the offered height, so a Stretch control never
                 // asks for more or less than it receives.
