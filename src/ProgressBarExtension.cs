@@ -77,10 +77,15 @@ namespace Obrotro.Console.CommonControls
                     ProgressBar.IsIndeterminateProperty, typeof(ProgressBar));
                 dpd.AddValueChanged(pb, IsIndeterminatePropertyChanged);
                 // The descriptor keeps the handler registered for this bar until it is removed, so
-                // the registration is dropped when the bar unloads.
+                // the registration is dropped when the bar unloads and made again when it loads.
                 pb.Unloaded += (s, args) =>
                     {
                         dpd.RemoveValueChanged(pb, IsIndeterminatePropertyChanged);
+                    };
+                pb.Loaded += (s, args) =>
+                    {
+                        dpd.RemoveValueChanged(pb, IsIndeterminatePropertyChanged);
+                        dpd.AddValueChanged(pb, IsIndeterminatePropertyChanged);
                     };
             }
         }

@@ -49,12 +49,16 @@ namespace Obrotro.Console.CommonControls
                 return;
 
             // Re-checks the width on every resize, so the scroll bar follows the viewer as it
-            // grows or shrinks past the minimum.
-            sv.SizeChanged += delegate {
-                UpdateScrollBarAndMaxSize(sv);
-            };
+            // grows or shrinks past the minimum. The handler is attached once per viewer.
+            sv.SizeChanged -= ScrollViewerSizeChanged;
+            sv.SizeChanged += ScrollViewerSizeChanged;
 
             UpdateScrollBarAndMaxSize(sv);
+        }
+
+        private static void ScrollViewerSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            UpdateScrollBarAndMaxSize((ScrollViewer)sender);
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace Obrotro.Console.CommonControls
 
         /// <summary>
         /// Shrinks the working area by the border sizes, splitting each border evenly on both
-        /// sides. Example: area (0,0,1920,1080) with borders 20 and 10 gives (-10,-5,1900,1070).
+        /// sides. Example: area (0,0,1920,1080) with borders 20 and 10 gives (10,5,1900,1070).
         /// </summary>
         protected Rect GetAvailableScreenArea(double borderWidth, double borderHeight)
         {
@@ -202,7 +202,7 @@ namespace Obrotro.Console.CommonControls
             }
             else
             {
-                return new Rect(screenArea.Left - borderWidth / 2, screenArea.Top - borderHeight / 2, screenArea.Width - borderWidth, screenArea.Height - borderHeight);
+                return new Rect(screenArea.Left + borderWidth / 2, screenArea.Top + borderHeight / 2, screenArea.Width - borderWidth, screenArea.Height - borderHeight);
             }
         }
 
