@@ -93,9 +93,9 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
                         return IconImageId.Group;
 
                     case AccountType.UserOrGroup:
-                        // For mixed searches the model's IsGroup decides; an unknown value shows
-                        // as a user.
-                        return Model.IsGroup.HasValue && Model.IsGroup.Value ? IconImageId.Group : IconImageId.User;
+                        // For mixed searches the model's IsGroup decides; an unknown value, or an
+                        // entry no longer resolved, shows as a user.
+                        return Resolved && Model.IsGroup.HasValue && Model.IsGroup.Value ? IconImageId.Group : IconImageId.User;
                 }
                 return IconImageId.User;
             }
