@@ -97,17 +97,27 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
             //Clear the account names and re-populate from the result inlines
             this.ViewModel.AccountNames.Clear();
 
-            // Every Run, including the empty leading run and the "; " separators, becomes its own
-            // AccountViewModel entry.
+            // Consecutive Runs (the empty leading run, the "; " separators and the typed text) are
+            // one stretch of text, split at ';' into trimmed names; empty pieces add no entry.
+            var typed = String.Empty;
+            Action addTypedNames = () =>
+            {
+                foreach (var name in typed.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0))
+                {
+                    this.ViewModel.AccountNames.Add(new AccountViewModel(this._container, name));
+                }
+                typed = String.Empty;
+            };
             foreach (var inline in this.AccountNamesParagraph.Inlines)
             {
                 var run = inline as Run;
                 if (run != null)
                 {
-                    this.ViewModel.AccountNames.Add(new AccountViewModel(this._container, run.Text));
+                    typed += run.Text;
                 }
                 else
                 {
+                    addTypedNames();
                     // Non-Run inlines are only the InlineUIContainer blocks added for resolved
                     // names; any other inline would fail this cast.
                     var block = (TextBlock)((InlineUIContainer)inline).Child;
@@ -119,6 +129,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
                     this.ViewModel.AccountNames.Add(found ?? new AccountViewModel(this._container, block.Text));
                 }
             }
+            addTypedNames();
         }
         
         // We are conditionally binding to the inline text to determine the Validity of the Adds/Checks buttons.

@@ -158,9 +158,9 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
 
             if (!_allowMultiple)
             {
-                // In single-select mode a ';' means several names were typed; they are split into
-                // separate entries, an error is shown, and nothing is resolved.
-                var hasMultiple = AccountNames.Any(vm => vm.AccountName.Contains(";"));
+                // In single-select mode more than one entry means several names were given; they
+                // are kept as separate unresolved entries, an error is shown, and nothing is resolved.
+                var hasMultiple = AccountNames.Count > 1;
                 if (hasMultiple)
                 {
                     ShowErrorMessage(RemoteIdentityResources.AccountPickerDialogViewModel_Error_SingleSelect);
