@@ -137,10 +137,10 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
             this.Accounts.Clear();
 
             // Canceller must be set before the task starts, because SearchHandler drops every
-            // batch that arrives while Canceller is null.
-            this.Canceller = new Canceller(true) { CanCancel = true };
+            // batch that arrives while Canceller is null. The task gets this search's own one.
+            var canceller = this.Canceller = new Canceller(true) { CanCancel = true };
             this.RunBackgroundTask(
-                () => this.BackgroundResolve(this.QueryOperation, this.QueryText, this.Canceller));
+                () => this.BackgroundResolve(this.QueryOperation, this.QueryText, canceller));
         }
 
         /// <summary>
