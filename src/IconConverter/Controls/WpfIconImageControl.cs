@@ -156,6 +156,8 @@ namespace Obrotro.Console.CommonControls.IconConverter.Controls
                 }
                 catch (Exception)
                 {
+                    // Data that fails to convert shows no image rather than the previous one.
+                    Source = null;
                 }
             }
             else if (e.Property == IconIdProperty)
