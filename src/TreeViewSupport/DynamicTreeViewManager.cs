@@ -296,10 +296,7 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
                 throw new InvalidOperationException("TraverseTree should not be called from the DispatcherThread as it will lock up the UI");
             }
 
-            lock (_targetListLock)
-            {
-                TraverseTree(_targetList, visitor);
-            }
+            TraverseTree(_targetList, visitor);
         }
 
         /// <summary>
@@ -432,9 +429,17 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
                 return;
             }
 
+            // The list is copied under the lock and walked without it: the walk waits on the UI
+            // thread, which takes the lock in Start, Stop and the checked-state handler.
+            List<TreeItemViewModel> items;
+            lock (_targetListLock)
+            {
+                items = list.ToList();
+            }
+
             // Perform work on the UI thread 
             // Since we are reading from the UI and firing events we have to 
-            foreach (var item in list)
+            foreach (var item in items)
             {
                 var treeItem = item;
 
@@ -790,6 +795,11 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
                     if (!_stopped)
                     {
                         _owner.AddNodesToTree(nodeObjectToExpand, collection, (IEnumerable<TreeItemViewModel>)rwce.Result);
+                    }
+                    else if (nodeObjectToExpand != null)
+                    {
+                        // The children are dropped, but a walk waiting on this node is let go.
+                        nodeObjectToExpand.FinishExpanding();
                     }
 
                     // The callback runs under the disposal lock, so it cannot fire after Dispose
