@@ -794,7 +794,11 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
                     // Perform the rest of the work on the main thread
                     if (!_stopped)
                     {
-                        _owner.AddNodesToTree(nodeObjectToExpand, collection, (IEnumerable<TreeItemViewModel>)rwce.Result);
+                        // A failure past the provider call (expander lookup, converter, enumeration)
+                        // shows as an error item like a failing provider, so the node still finishes.
+                        var result = rwce.Error == null ? (IEnumerable<TreeItemViewModel>)rwce.Result : new TreeItemViewModel[]
+                            { new ErrorTreeItemViewModel(_owner.Container, ExceptionHelper.GetFriendlyExceptionMessage(rwce.Error)) };
+                        _owner.AddNodesToTree(nodeObjectToExpand, collection, result);
                     }
                     else if (nodeObjectToExpand != null)
                     {
