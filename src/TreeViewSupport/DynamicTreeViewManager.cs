@@ -273,6 +273,8 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
 
             _workers.Stop();
             _workers = null;
+            // This run's root worker no longer signals, so a walk waiting for the roots is let go here.
+            _rootExpansionComplete.Set();
 
             lock (_targetListLock)
             {
@@ -424,7 +426,7 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
             // Wait for root expansion to complete or _stopped to become true            
             _rootExpansionComplete.WaitOne();
 
-            if (_isDisposed)
+            if (_isDisposed || _stopped)
             {
                 return;
             }
@@ -807,10 +809,10 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
                     }
 
                     // The callback runs under the disposal lock, so it cannot fire after Dispose
-                    // has closed the root event.
+                    // has closed the root event, nor after Stop, when a later Start owns that event.
                     lock (_owner._disposalLock)
                     {
-                        if (!_owner._isDisposed)
+                        if (!_owner._isDisposed && !_stopped)
                         {
                             if (completionCallback != null)
                             {
