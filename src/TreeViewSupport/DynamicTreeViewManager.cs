@@ -239,9 +239,13 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
 
                 // The root list is passed as the target collection with no parent node, so
                 // AddNodesToTree hooks checked-state changes on each root item and calls no
-                // FinishExpanding.
-                _workers.RunExpandNodeWorker(_targetList, o => _objectProvider(),
-                    () => _rootExpansionComplete.Set());
+                // FinishExpanding. HasCheckedItems is worked out again once the roots replace the
+                // placeholder.
+                _workers.RunExpandNodeWorker(_targetList, o => _objectProvider(), () =>
+                {
+                    UpdateHasCheckedItems();
+                    _rootExpansionComplete.Set();
+                });
 
                 UpdateHasCheckedItems();
             }
