@@ -205,7 +205,8 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
                 // TB.
                 var itemToAdd = (TB) args.NewItems[i];
                 var convertedItem = converter(itemToAdd);
-                if (index > destinationlist.Count)
+                // An Add without a position (-1) appends.
+                if (args.NewStartingIndex < 0 || index > destinationlist.Count)
                 {
                     destinationlist.Add(convertedItem);
                 }

@@ -286,13 +286,13 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
             var count = args.NewItems.Count;
             for (int i = 0; i < count; i++)
             {
-                // If the source position is past the end of the target, the item is appended
-                // instead of inserted. For example, index 5 with a target count of 3 adds at
-                // position 3.
+                // If the source position is past the end of the target, or not given (-1), the
+                // item is appended instead of inserted. For example, index 5 with a target count
+                // of 3 adds at position 3.
                 int index = args.NewStartingIndex + i;
                 var itemToAdd = args.NewItems[i];
                 var convertedItem = converter(itemToAdd);
-                if (index > destinationlist.Count)
+                if (args.NewStartingIndex < 0 || index > destinationlist.Count)
                 {
                     destinationlist.Add(convertedItem);
                 }

@@ -107,6 +107,18 @@ namespace Obrotro.Console.CommonControls.Tests.Common
         }
 
         [Fact]
+        public void AnAddWithoutAPositionAppendsTheItems()
+        {
+            var first = new ArrayList { 1 };
+            var second = new ArrayList();
+            var synchronizer = new CollectionSynchronizer(first, second);
+
+            first.AddRange(new[] { 2, 3 });
+            Deliver(synchronizer, first, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new[] { 2, 3 }));
+            Assert.Equal(new object[] { 1, 2, 3 }, second.ToArray());
+        }
+
+        [Fact]
         public void TypedSynchronizerMirrorsChangesAndDisposesWhatItConverted()
         {
             System.Windows.Threading.Dispatcher.CurrentDispatcher.VerifyAccess();
