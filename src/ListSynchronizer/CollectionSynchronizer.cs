@@ -356,12 +356,17 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
         }
 
         /// <summary>
-        /// The finalizer path only sets the flag and touches no other object.
+        /// The finalizer path only sets the flag and touches no other object. Disposing stops the
+        /// synchronization and forgets the converted items, so none is disposed twice.
         /// </summary>
         private void Dispose(bool disposing)
         {
             if (!_disposed)
             {
+                if (disposing && _isRunning)
+                {
+                    Stop();
+                }
                 if (disposing && _disposeConvertedObjects && _convertedObjects != null)
                 {
                     foreach (var item in _convertedObjects)
@@ -372,6 +377,7 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
                             disposableItem.Dispose();
                         }
                     }
+                    _convertedObjects.Clear();
                 }
                 _disposed = true;
             }

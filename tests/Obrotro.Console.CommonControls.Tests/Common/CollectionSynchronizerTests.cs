@@ -27,6 +27,7 @@ namespace Obrotro.Console.CommonControls.Tests.Common
 
             public void Dispose()
             {
+                Assert.False(Disposed);
                 Disposed = true;
             }
         }
@@ -116,6 +117,20 @@ namespace Obrotro.Console.CommonControls.Tests.Common
             first.AddRange(new[] { 2, 3 });
             Deliver(synchronizer, first, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new[] { 2, 3 }));
             Assert.Equal(new object[] { 1, 2, 3 }, second.ToArray());
+        }
+
+        [Fact]
+        public void AfterDisposeARemovalDisposesNoItemAgain()
+        {
+            var first = new ArrayList();
+            var second = new ArrayList();
+            var synchronizer = new CollectionSynchronizer(first, second, ToSecond, ToFirst, true);
+            first.Add(1);
+            Deliver(synchronizer, first, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, 1, 0));
+            synchronizer.Dispose();
+
+            first.RemoveAt(0);
+            Deliver(synchronizer, first, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, 1, 0));
         }
 
         [Fact]
