@@ -170,6 +170,8 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
                     listToUpdate.Add(converter(item));
                 }
             }
+            // Every item now in the target was converted here, so each is recorded for disposal.
+            _convertedObjects.UnionWith(listToUpdate.Cast<object>());
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
         private bool _disposed;
         /// <summary>
         /// Compares by reference, so items that override Equals are still tracked one instance at a
-        /// time. Only items added through AddAction are recorded here. Items copied at start-up are
-        /// not recorded and are never disposed by this class.
+        /// time. Only items added through AddAction or a Reset are recorded here. Items copied at
+        /// start-up are not recorded and are never disposed by this class.
         /// </summary>
         private readonly HashSet<object> _convertedObjects = new HashSet<object>(new ObjectReferenceEqualityComparer());
 
@@ -251,7 +251,7 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
 
         /// <summary>
         /// A Reset carries no item details, so the target is rebuilt from the whole source. Tracked
-        /// converted items in the target are disposed before the clear.
+        /// converted items in the target are disposed before the clear, and the new ones recorded.
         /// </summary>
         private void ResetAction(IList listToUpdate, IEnumerable sourceList, Func<object, object> converter)
         {
@@ -261,6 +261,7 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
             {
                 listToUpdate.Add(converter(item));
             }
+            _convertedObjects.UnionWith(listToUpdate.Cast<object>());
         }
 
         /// <summary>

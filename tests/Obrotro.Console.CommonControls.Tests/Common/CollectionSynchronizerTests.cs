@@ -134,6 +134,26 @@ namespace Obrotro.Console.CommonControls.Tests.Common
         }
 
         [Fact]
+        public void ItemsConvertedOnAResetAreDisposedWithTheSynchronizer()
+        {
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.VerifyAccess();
+            var first = new List<string> { "a" };
+            var second = new List<Wrapper>();
+            var typed = new CollectionSynchronizer<string, Wrapper>(first, second, s => new Wrapper(s), w => (string)w.Value, true);
+            Deliver(typed, first, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            var untypedFirst = new ArrayList();
+            var untypedSecond = new ArrayList();
+            var untyped = new CollectionSynchronizer(untypedFirst, untypedSecond, ToSecond, ToFirst, true);
+            untypedFirst.Add(1);
+            Deliver(untyped, untypedFirst, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+
+            typed.Dispose();
+            untyped.Dispose();
+            Assert.True(second[0].Disposed);
+            Assert.True(((Wrapper)untypedSecond[0]).Disposed);
+        }
+
+        [Fact]
         public void TypedSynchronizerMirrorsChangesAndDisposesWhatItConverted()
         {
             System.Windows.Threading.Dispatcher.CurrentDispatcher.VerifyAccess();
