@@ -14,8 +14,8 @@ namespace Obrotro.Console.CommonControls.ListControls
             // is set by a MultiBinding or PriorityBinding.
             Binding sourceBinding = BindingOperations.GetBinding(source, sourceDependencyProperty);
             // The same Binding instance is shared, so target and source then both resolve it
-            // against their own DataContext.
-            BindingOperations.SetBinding(target, targetDependencyObject, sourceBinding);
+            // against their own DataContext. Without one, only a binding on the target is cleared.
+            ApplyBinding(target, targetDependencyObject, sourceBinding);
         }
 
         /// <summary>
