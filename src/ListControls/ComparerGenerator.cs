@@ -201,7 +201,9 @@ namespace Obrotro.Console.CommonControls.ListControls
                     throw new InvalidOperationException("Non groupable item encountered in list with groups list");
                 }
 
-                var compareResult2 = firstCanBeGrouped.GetGroupHeader(_propertyName).CompareTo(secondGroupHeader);
+                // The mirror of the case above, so an item without a header for the property sorts
+                // the same way against the header.
+                var compareResult2 = -secondGroupHeader.CompareTo(firstCanBeGrouped.GetGroupHeader(_propertyName));
                 if (compareResult2 != 0)
                 {
                     return ProcessGroupSortDirection(compareResult2);

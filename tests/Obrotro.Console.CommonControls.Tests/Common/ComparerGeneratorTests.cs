@@ -97,6 +97,15 @@ namespace Obrotro.Console.CommonControls.Tests.Common
         }
 
         [Fact]
+        public void AnItemWithoutAHeaderSortsAfterAHeader()
+        {
+            var header = new Lists.TestHeader("Group");
+            var comparer = ComparerGenerator.Generate(new[] { ByName(ListSortDirection.Ascending) }, new SortDefinition[0], ListSortDirection.Ascending, typeof(Item), "Group");
+
+            Assert.Equal(1, comparer.Compare(new Item("a", null), header));
+        }
+
+        [Fact]
         public void NestedItemFollowsItsParent()
         {
             var h1 = new Header("H1");
