@@ -488,12 +488,10 @@ namespace Obrotro.Console.CommonControls.ListControls
                 if (observableCollection != null)
                 {
                     observableCollection.CollectionChanged -= OnItemsChanged;
-                    // This is always true for a value that is already known to be an IEnumerable.
-                    if (observableCollection is IEnumerable)
-                    {
-                        RemoveAllListeners();
-                    }
                 }
+                // The items of a plain list were watched too, so they are let go whatever the old
+                // source was.
+                RemoveAllListeners();
             }
 
             if (newValue != null)
