@@ -381,7 +381,10 @@ namespace Obrotro.Console.CommonControls.ListControls
             // With no columns to its right, the dragged column has nothing to trade width with, so
             // it is held at the width it had when the drag started.
             if (_columnsToResize.Count == 0)
+            {
                 _columnBeingResized.Column.Width = _columnBeingResized.OriginalSize;
+                return;
+            }
 
             double deltaSize;
             // A dragged column never goes below MinSizeOfColumn. The delta is then measured from
