@@ -32,6 +32,7 @@ namespace Obrotro.Console.CommonControls.ListControls
         private readonly DragStartedEventHandler _dragStartedEventHandler;
         private readonly DragCompletedEventHandler _dragCompletedEventHandler;
         private readonly MouseButtonEventHandler _lvDoubleClickEvent;
+        private readonly EventHandler _scrollBarVisibilityChangedHandler;
 
         private ListView _listViewToBeManaged;
         private GridView _gridView;
@@ -62,6 +63,7 @@ namespace Obrotro.Console.CommonControls.ListControls
             _dragStartedEventHandler = OnColumnResizeStart;
             _dragCompletedEventHandler = OnColumnResizeEnd;
             _lvDoubleClickEvent = OnMouseDoubleClick;
+            _scrollBarVisibilityChangedHandler = (s, eventArgs) => ResizeColumnsInProportion(_listViewToBeManaged);
 
             _fakeColumn = new GridViewColumn
             {
@@ -466,10 +468,13 @@ namespace Obrotro.Console.CommonControls.ListControls
             if (_gridView == null)
                 return;
 
-            // Listen for thumb drags so that the user can resize columns
+            // Listen for thumb drags so that the user can resize columns; a handler left by an
+            // earlier initialisation is removed first
+            lv.RemoveHandler(Thumb.DragStartedEvent, _dragStartedEventHandler);
             lv.AddHandler(Thumb.DragStartedEvent, _dragStartedEventHandler, true);
 
             // Prevent double clicks on the resize grip
+            lv.RemoveHandler(Control.PreviewMouseDoubleClickEvent, _lvDoubleClickEvent);
             lv.AddHandler(Control.PreviewMouseDoubleClickEvent, _lvDoubleClickEvent, true);
 
             if (GetAllowColumnAddingRemoving(_gridView))
@@ -567,11 +572,12 @@ namespace Obrotro.Console.CommonControls.ListControls
             if (scrollViewer != null)
             {
                 // Showing or hiding the vertical scrollbar changes the usable width without
-                // raising SizeChanged, so a change of visibility triggers a refit.
-                DependencyPropertyDescriptor.FromProperty(ScrollViewer.ComputedVerticalScrollBarVisibilityProperty
-                    , typeof(ScrollViewer))
-                    .AddValueChanged(scrollViewer
-                    , (s, eventArgs) => ResizeColumnsInProportion(_listViewToBeManaged));
+                // raising SizeChanged, so a change of visibility triggers a refit. The handler is
+                // removed first, so a list initialised again holds it once.
+                var visibilityDescriptor = DependencyPropertyDescriptor.FromProperty(ScrollViewer.ComputedVerticalScrollBarVisibilityProperty
+                    , typeof(ScrollViewer));
+                visibilityDescriptor.RemoveValueChanged(scrollViewer, _scrollBarVisibilityChangedHandler);
+                visibilityDescriptor.AddValueChanged(scrollViewer, _scrollBarVisibilityChangedHandler);
             }
     
             ResizeColumnsInProportion(lv);
