@@ -558,7 +558,9 @@ namespace Obrotro.Console.CommonControls.ListControls
                 }
 
                 // This subscription is made after the rebuild, so the Clear and AddRange above do
-                // not trigger a proportional resize through ColumnsCollectionChanged.
+                // not trigger a proportional resize through ColumnsCollectionChanged. One left by
+                // an earlier initialisation is removed first.
+                _gridView.Columns.CollectionChanged -= ColumnsCollectionChanged;
                 _gridView.Columns.CollectionChanged += ColumnsCollectionChanged;
                 GroupedColumns = groupedColumns;
 
