@@ -58,12 +58,13 @@ namespace Obrotro.Console.CommonControls.ListControls
             var canBeGrouped = _owner as ICanBeGrouped;
             if (canBeGrouped == null) return;
             
-            canBeGrouped.Parent = parent;
-            if (canBeGrouped.Parent == null) return;
-            if (canBeGrouped.Parent.Parent != null)
+            // Checked before the owner takes the parent, so a refused parent leaves it unchanged.
+            if (parent != null && parent.Parent != null)
             {
                 throw new InvalidOperationException("Multiple nesting not supported in interface ICanBeGrouped.");
             }
+            canBeGrouped.Parent = parent;
+            if (canBeGrouped.Parent == null) return;
             ListUtilities.AddRange<ICanBeGrouped>(canBeGrouped.Parent.Children, new List<ICanBeGrouped> { canBeGrouped });
         }
 
