@@ -360,10 +360,10 @@ namespace Obrotro.Console.CommonControls.ListControls
                     RemoveListeners(e.OldItems);
                     break;
                 case NotifyCollectionChangedAction.Replace:
-                    // The new items are subscribed before the old ones are removed, so if an item
-                    // is in both lists its subscription is removed again.
-                    AddListeners(e.NewItems);
+                    // The old items are removed before the new ones are subscribed, so an item in
+                    // both lists stays subscribed.
                     RemoveListeners(e.OldItems);
+                    AddListeners(e.NewItems);
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     //just replace the listener list...
@@ -400,17 +400,15 @@ namespace Obrotro.Console.CommonControls.ListControls
 
         /// <summary>
         /// Adds event handlers to the supplied collection of <see cref="ViewModelBase"/> objects. 
-        /// It stops at the first item that is already subscribed to.
+        /// Items that are already subscribed to are skipped.
         /// </summary>
         /// <param name="addedViewModels">Collection to add listeners to</param>
         void AddListeners(IList addedViewModels)
         {
             foreach (ViewModelBase viewModelBase in addedViewModels.OfType<ViewModelBase>())
             {
-                // This returns from the whole method, not just the loop step, so items after the
-                // first one already subscribed are skipped, and the header update at the end is
-                // skipped too.
-                if (_viewModelChangeListenedTo.Contains(viewModelBase)) return;
+                // Only this item is skipped; the rest are still subscribed and the header updated.
+                if (_viewModelChangeListenedTo.Contains(viewModelBase)) continue;
                 viewModelBase.IsCheckedChangedViaProperty += ItemIsCheckedChanged;
                 viewModelBase.IsEnabledChanged += ItemIsEnabledChanged;
                 _viewModelChangeListenedTo.Add(viewModelBase);
