@@ -107,7 +107,7 @@ namespace Obrotro.Console.CommonControls.ListControls
                     // The first enabled item sets the direction for all: if it is unchecked or
                     // indeterminate, everything is checked; if it is checked, everything is
                     // unchecked.
-                    setAllToFalse = vmb.IsChecked == false;
+                    setAllToFalse = vmb.IsChecked != true;
                     first = true;
                 }
                 vmb.IsChecked = setAllToFalse;
