@@ -53,11 +53,11 @@ namespace Obrotro.Console.CommonControls
             // Setting true twice adds the handler twice; setting false removes one copy.
             if ((bool)e.NewValue)
             {
-                ((UIElement)element).IsKeyboardFocusedChanged += new DependencyPropertyChangedEventHandler(UpdateShowKeyboardFocus);
+                element.IsKeyboardFocusedChanged += new DependencyPropertyChangedEventHandler(UpdateShowKeyboardFocus);
             }
             else
             {
-                ((UIElement)element).IsKeyboardFocusedChanged -= new DependencyPropertyChangedEventHandler(UpdateShowKeyboardFocus);
+                element.IsKeyboardFocusedChanged -= new DependencyPropertyChangedEventHandler(UpdateShowKeyboardFocus);
             }
         }
 
