@@ -523,22 +523,22 @@ namespace Obrotro.Console.CommonControls
 
         protected void ShowWarningMessage([Localizable(true)] object message)
         {
-            MessageDialogExtensionMethods.ShowWarningMessage((IUsesUnityContainer)this, message);
+            MessageDialogExtensionMethods.ShowWarningMessage(this, message);
         }
 
         protected void ShowWarningMessage(Exception exception)
         {
-            MessageDialogExtensionMethods.ShowWarningMessage((IUsesUnityContainer)this, exception);
+            MessageDialogExtensionMethods.ShowWarningMessage(this, exception);
         }
 
         protected void ShowErrorMessage([Localizable(true)] object message)
         {
-            MessageDialogExtensionMethods.ShowErrorMessage((IUsesUnityContainer)this, message);
+            MessageDialogExtensionMethods.ShowErrorMessage(this, message);
         }
 
         public void ShowErrorMessage(Exception exception)
         {
-            MessageDialogExtensionMethods.ShowErrorMessage((IUsesUnityContainer)this, exception);
+            MessageDialogExtensionMethods.ShowErrorMessage(this, exception);
         }
 
         protected void ShowErrorMessages(UIErrorCollection errors) 
@@ -553,7 +553,7 @@ namespace Obrotro.Console.CommonControls
 
         protected void ShowMessage([Localizable(true)] object message)
         {
-            MessageDialogExtensionMethods.ShowMessage((IUsesUnityContainer)this, message);
+            MessageDialogExtensionMethods.ShowMessage(this, message);
         }
 
         protected void ShowSuccessMessage([Localizable(true)] object message)
@@ -563,17 +563,17 @@ namespace Obrotro.Console.CommonControls
 
         protected MessageDialogButton ShowOkCancelMessage([Localizable(true)] object message)
         {
-            return MessageDialogExtensionMethods.ShowOkCancelMessage((IUsesUnityContainer)this, message);
+            return MessageDialogExtensionMethods.ShowOkCancelMessage(this, message);
         }
 
         protected MessageDialogButton ShowOkCancelMessage([Localizable(true)] object message, [Localizable(true)] string customTitleText)
         {
-            return MessageDialogExtensionMethods.ShowOkCancelMessage((IUsesUnityContainer)this, message, customTitleText);
+            return MessageDialogExtensionMethods.ShowOkCancelMessage(this, message, customTitleText);
         }
 
         protected MessageDialogButton ShowOkCancelMessage([Localizable(true)] object message, [Localizable(true)] string customButtonText, Func<bool> customButtonHandler)
         {
-            return MessageDialogExtensionMethods.ShowOkCancelMessage((IUsesUnityContainer)this, message, customButtonText, customButtonHandler);
+            return MessageDialogExtensionMethods.ShowOkCancelMessage(this, message, customButtonText, customButtonHandler);
         }
 
         protected MessageDialogButton ShowRetryOkCancelMessage([Localizable(true)] object message)
@@ -583,27 +583,27 @@ namespace Obrotro.Console.CommonControls
 
         protected bool Show(WizardBaseViewModel wizard)
         {
-            return MessageDialogExtensionMethods.Show((IUsesUnityContainer)this, wizard);
+            return MessageDialogExtensionMethods.Show(this, wizard);
         }
 
         protected bool Show(PropertyBaseViewModel propertyDialog)
         {
-            return MessageDialogExtensionMethods.Show((IUsesUnityContainer)this, propertyDialog);
+            return MessageDialogExtensionMethods.Show(this, propertyDialog);
         }
 
         protected bool Show(WindowBaseViewModel dialogContent)
         {
-            return MessageDialogExtensionMethods.Show((IUsesUnityContainer)this, dialogContent);
+            return MessageDialogExtensionMethods.Show(this, dialogContent);
         }
 
         protected bool Show(SaveFileViewModel saveFileViewModel)
         {
-            return MessageDialogExtensionMethods.Show((IUsesUnityContainer)this, saveFileViewModel);
+            return MessageDialogExtensionMethods.Show(this, saveFileViewModel);
         }
 
         protected bool Show(FolderBrowserViewModel folderBrowserViewModel)
         {
-            return MessageDialogExtensionMethods.Show((IUsesUnityContainer)this, folderBrowserViewModel);
+            return MessageDialogExtensionMethods.Show(this, folderBrowserViewModel);
         }
         
         #endregion
