@@ -237,22 +237,22 @@ namespace Obrotro.Console.CommonControls
         public bool ShowWindow(IDialogHost dialogHost)
         {
             if (dialogHost == null) throw new ArgumentNullException("dialogHost");
-            var messageDialog = DataContext as WindowBaseViewModel;
-            if (messageDialog == null) throw new InvalidOperationException("WindowBase must have a DataContext which inherits from WindowBaseViewModel");
-            messageDialog.TraceMsg("Window: {0} shown", GetType());
+            var viewModel = DataContext as WindowBaseViewModel;
+            if (viewModel == null) throw new InvalidOperationException("WindowBase must have a DataContext which inherits from WindowBaseViewModel");
+            viewModel.TraceMsg("Window: {0} shown", GetType());
 
             // This must be set before ShowDialog, because the Loaded handler checks it and throws
             // otherwise.
             _showWizardWindowCalled = true;
             bool result = false;
 
-            var messageDialogService = messageDialog.Container.Resolve<IMessageDialog>();
-            if (messageDialogService.ShowProgressWindow(dialogHost, messageDialog.InitOnBackgroundThread))
+            var messageDialogService = viewModel.Container.Resolve<IMessageDialog>();
+            if (messageDialogService.ShowProgressWindow(dialogHost, viewModel.InitOnBackgroundThread))
             {
                 result = dialogHost.ShowDialog(this);
             }
 
-            messageDialog.TraceMsg("Window: {0} closed with result, {1}", GetType(), result);
+            viewModel.TraceMsg("Window: {0} closed with result, {1}", GetType(), result);
 
             return result;
         }
