@@ -111,10 +111,10 @@ namespace Obrotro.Console.CommonControls
                 {
                     // The path is written as "(Owner.Name)", which is attached-property syntax, so
                     // properties owned by another type also resolve on source.
-                    var continueLooking =  
+                    var forwardingBinding =  
                         new Binding(string.Format(System.Globalization.CultureInfo.InvariantCulture,"({0}.{1})", dependencyProperty.OwnerType.Name, dependencyProperty.Name))
                         { Source = source };
-                    frameworkElement.SetBinding(dependencyProperty, continueLooking);
+                    frameworkElement.SetBinding(dependencyProperty, forwardingBinding);
                 }
             }
         }
@@ -141,11 +141,11 @@ namespace Obrotro.Console.CommonControls
         /// </summary>
         public static int GetColumnIndexInListView(this DependencyObject itemInListView)
         {
-            DependencyObject gvRowPresenter = itemInListView;
-            DependencyObject parent = gvRowPresenter.SafeGetParent();
+            DependencyObject rowPresenterChild = itemInListView;
+            DependencyObject parent = rowPresenterChild.SafeGetParent();
             while (parent != null && !(parent is GridViewRowPresenter))
             {
-                gvRowPresenter = parent;
+                rowPresenterChild = parent;
                 parent = parent.SafeGetParent();
             }
             if (parent == null)
@@ -153,7 +153,7 @@ namespace Obrotro.Console.CommonControls
             int count = parent.SafeGetChildrenCount();
             for (int i = 0; i < count; i++)
             {
-                if (VisualTreeHelper.GetChild(parent, i) == gvRowPresenter)
+                if (VisualTreeHelper.GetChild(parent, i) == rowPresenterChild)
                     return i;
             }
             return -1;
