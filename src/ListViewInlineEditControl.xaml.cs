@@ -135,13 +135,13 @@ namespace Obrotro.Console.CommonControls
                 return false;
             }
 
-            var columnTextBlock = VisualTreeHelper.GetChild(gridViewRowPresenter, displayIndex);
-            if (columnTextBlock == null)
+            var columnCell = VisualTreeHelper.GetChild(gridViewRowPresenter, displayIndex);
+            if (columnCell == null)
             {
                 return false;
             }
 
-            var listViewInlineEditControl = columnTextBlock.FindVisualChild<ListViewInlineEditControl>();
+            var listViewInlineEditControl = columnCell.FindVisualChild<ListViewInlineEditControl>();
             if (listViewInlineEditControl == null)
             {
                 return false;
