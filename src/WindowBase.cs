@@ -20,7 +20,7 @@ namespace Obrotro.Console.CommonControls
     public class WindowBase : Window
     {
         private WindowBaseViewModel _currentWindowViewModel;
-        private bool _showWizardWindowCalled;
+        private bool _showWindowCalled;
         /// <summary>
         /// Defaults to true, so every derived window must go through ShowWindow unless it clears
         /// this before loading.
@@ -129,7 +129,7 @@ namespace Obrotro.Console.CommonControls
 
         private void CheckShowedSafely()
         {
-            if (NeedToUseShowWindow && !_showWizardWindowCalled)
+            if (NeedToUseShowWindow && !_showWindowCalled)
             {
                 throw new InvalidOperationException("ShowWindow must be used to show PageContainerWindows");
             }
@@ -243,7 +243,7 @@ namespace Obrotro.Console.CommonControls
 
             // This must be set before ShowDialog, because the Loaded handler checks it and throws
             // otherwise.
-            _showWizardWindowCalled = true;
+            _showWindowCalled = true;
             bool result = false;
 
             var messageDialogService = viewModel.Container.Resolve<IMessageDialog>();
