@@ -88,7 +88,7 @@ namespace Obrotro.Console.CommonControls.Services
             }
             else
             {
-                ShowError(dialogHost, (object)string.Join(Environment.NewLine, errors));
+                ShowError(dialogHost, string.Join(Environment.NewLine, errors));
             }
         }
 
