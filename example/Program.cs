@@ -22,15 +22,15 @@ namespace Obrotro.Console.CommonControls.Example
             var app = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
             app.Startup += (s, e) =>
             {
-                // 1-2: the container, and the Common library (logger and services).
+                // The container, and the Common library (logger and services).
                 var container = new UnityContainer();
                 CommonInitialization.Initialize(container);
 
-                // 3-4: this library on the UI thread, and its styles in the application's resources.
+                // This library on the UI thread, and its styles in the application's resources.
                 CommonControlsInitialization.Initialize(container, app.Dispatcher, "Common Controls Example");
                 app.Resources.MergedDictionaries.Add(new CommonControlsResourceDictionary());
 
-                // 5: the user picker, then a message listing the chosen accounts.
+                // The user picker, then a message listing the chosen accounts.
                 var dialogHost = container.Resolve<IDialogHost>();
                 var accounts = container.Resolve<IActiveDirectoryUIService>().ShowUserPicker(dialogHost, true);
                 var message = accounts == null
