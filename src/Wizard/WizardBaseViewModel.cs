@@ -207,9 +207,9 @@ namespace Obrotro.Console.CommonControls.Wizard
                 return false;
             }
             
-            for (var page = CurrentPageIndex - 1; page >= 0; page--)
+            for (var index = CurrentPageIndex - 1; index >= 0; index--)
             {
-                if (Pages[page].CombinedVisibility)
+                if (Pages[index].CombinedVisibility)
                 {
                     return true;
                 }
