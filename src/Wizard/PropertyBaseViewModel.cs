@@ -61,13 +61,13 @@ namespace Obrotro.Console.CommonControls.Wizard
 
         private bool UpdateApplyEnabled()
         {
-            bool updateApplyEnabled = false;
+            bool applyEnabled = false;
 
             // With SupportsDisabledApplyButton false, Apply is always enabled. When it is true,
             // Apply is enabled only if at least one page has IsApplyEnabled.
-            Invoke(() => updateApplyEnabled = _applyCommand.CanExecute = SupportsDisabledApplyButton ? Pages.Any(p => p.IsApplyEnabled) : true);
+            Invoke(() => applyEnabled = _applyCommand.CanExecute = SupportsDisabledApplyButton ? Pages.Any(p => p.IsApplyEnabled) : true);
 
-            return updateApplyEnabled;
+            return applyEnabled;
         }
 
         /// <summary>
