@@ -78,7 +78,7 @@ namespace Obrotro.Console.CommonControls.Wizard
             // because this method does not run on the dispatcher thread.
             if (Errors != null && Errors.Any() && HasCanceller)
             {
-                Invoke(new Action(this.TryClosingProgressDialog));
+                Invoke(this.TryClosingProgressDialog);
             }
         }
 
