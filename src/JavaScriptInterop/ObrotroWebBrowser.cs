@@ -26,7 +26,7 @@ namespace Obrotro.Console.CommonControls.JavaScriptInterop
             // Handlers are attached in the constructor so that tracing covers the very first
             // navigation, including one started by setting Url right after construction.
             Navigating += new WebBrowserNavigatingEventHandler(this.BrowserControl_Navigating);
-            Navigated += new WebBrowserNavigatedEventHandler(this.BrowerControl_Navigated);
+            Navigated += new WebBrowserNavigatedEventHandler(this.BrowserControl_Navigated);
             DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(this.BrowserControl_DocumentCompleted);
             NewWindow += new CancelEventHandler(this.BrowserControl_NewWindow);
         }
@@ -37,7 +37,7 @@ namespace Obrotro.Console.CommonControls.JavaScriptInterop
             _log.TraceMsg("Navigating:({0})", e.Url);
         }
 
-        private void BrowerControl_Navigated(object sender, WebBrowserNavigatedEventArgs e)
+        private void BrowserControl_Navigated(object sender, WebBrowserNavigatedEventArgs e)
         {
             _log.TraceMsg("Navigated:({0})", e.Url);
         }
