@@ -190,11 +190,11 @@ namespace Obrotro.Console.CommonControls.JavaScriptInterop
             // Drops the "get_" prefix. For example, get_Name reads the script property Name.
             var propertyName = methodInfo.Name.Substring(4);
             var returnType = methodInfo.ReturnType;
-            object getPropertyValue;
+            object propertyValue;
             // A missing property yields the default of the return type: null for a reference type.
             return new ReturnMessage(
-              _jsData.TryGetValue(propertyName, out getPropertyValue) 
-              ? WrapObject(getPropertyValue, returnType) 
+              _jsData.TryGetValue(propertyName, out propertyValue) 
+              ? WrapObject(propertyValue, returnType) 
               : returnType.IsValueType ? Activator.CreateInstance(returnType) : null, null, 0, null, methodCallAsMessage);
           }
         }
