@@ -101,11 +101,11 @@ namespace Obrotro.Console.CommonControls.JavaScriptInterop
       Log.TraceMsg("ShowMessage({0}, callback)", errorDetails);
       SynchronizationContext.Post(o =>
       {
-        var contextVm = new ErrorViewModel(Container, errorDetails);
+        var errorViewModel = new ErrorViewModel(Container, errorDetails);
         var webBrowserService = Container.Resolve<IWebBrowserService>();
         // Opens the issue-report address in the external browser. The callback always receives
         // false.
-        webBrowserService.Launch(new Uri(contextVm.ErrorReport.SubmitErrorReport()));
+        webBrowserService.Launch(new Uri(errorViewModel.ErrorReport.SubmitErrorReport()));
         callback(false);
       }, null);
     }
