@@ -136,7 +136,7 @@ namespace Obrotro.Console.CommonControls.MessageDialog
         public MessageDialogViewModel(IUnityContainer container,
             string title,
             object message,
-            IEnumerable<string> customButton,
+            IEnumerable<string> customButtons,
             int defaultButton,
             MessageDialogIcon icon)
             : this(container, title, DialogContentControlButton.Custom, icon, new ErrorViewModel(container, message, typeof(MessageDialogViewModel)))
@@ -146,7 +146,7 @@ namespace Obrotro.Console.CommonControls.MessageDialog
             // defaultButton 1, "Discard" is the default button.
             int index = 0;
 
-            foreach (var text in customButton)
+            foreach (var text in customButtons)
             {
                 var button = new DialogContentControlCustomButton
                 {
