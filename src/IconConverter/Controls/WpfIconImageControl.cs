@@ -105,24 +105,24 @@ namespace Obrotro.Console.CommonControls.IconConverter.Controls
                 // Example: 32 units at 144 DPI gives 32 * 144 / 96 = 48 pixels. 300 units at 96
                 // DPI is clamped to 256. Before layout, ActualWidth is 0 and Width is used
                 // instead.
-                const int HeightMax = 256;
+                const int MaxSize = 256;
                 const int MinSize = 4;
                 double width = this.ActualWidth == 0 ? this.Width : this.ActualWidth;
                 width *= _dpiX;
                 width = width / 96;
                 int widthInt = (int)width;
-                var Width = Math.Min(widthInt, HeightMax);
-                Width = Math.Max(Width, MinSize);
+                var pixelWidth = Math.Min(widthInt, MaxSize);
+                pixelWidth = Math.Max(pixelWidth, MinSize);
 
                 double height = this.ActualHeight == 0 ? this.Height : this.ActualHeight;
                 height *= _dpiY;
                 height = height / 96;
 
                 int heightInt = (int)height;
-                var Height = Math.Min(heightInt, HeightMax);
-                Height = Math.Max(Height, MinSize);
+                var pixelHeight = Math.Min(heightInt, MaxSize);
+                pixelHeight = Math.Max(pixelHeight, MinSize);
 
-                return new System.Drawing.Size(Width, Height);
+                return new System.Drawing.Size(pixelWidth, pixelHeight);
             }
         }
 
