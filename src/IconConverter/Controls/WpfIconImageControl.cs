@@ -110,16 +110,13 @@ namespace Obrotro.Console.CommonControls.IconConverter.Controls
                 double width = this.ActualWidth == 0 ? this.Width : this.ActualWidth;
                 width *= _dpiX;
                 width = width / 96;
-                int widthInt = (int)width;
-                var pixelWidth = Math.Min(widthInt, MaxSize);
+                var pixelWidth = Math.Min((int)width, MaxSize);
                 pixelWidth = Math.Max(pixelWidth, MinSize);
 
                 double height = this.ActualHeight == 0 ? this.Height : this.ActualHeight;
                 height *= _dpiY;
                 height = height / 96;
-
-                int heightInt = (int)height;
-                var pixelHeight = Math.Min(heightInt, MaxSize);
+                var pixelHeight = Math.Min((int)height, MaxSize);
                 pixelHeight = Math.Max(pixelHeight, MinSize);
 
                 return new System.Drawing.Size(pixelWidth, pixelHeight);
