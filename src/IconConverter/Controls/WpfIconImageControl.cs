@@ -176,22 +176,22 @@ namespace Obrotro.Console.CommonControls.IconConverter.Controls
         {
             // A zero window handle gives the screen DC. If no DC is returned this throws, and
             // inside the static constructor that leaves the type unusable.
-            var hMemDC = NativeMethods.GetDC(IntPtr.Zero);
-            if (hMemDC == IntPtr.Zero)
+            var screenDC = NativeMethods.GetDC(IntPtr.Zero);
+            if (screenDC == IntPtr.Zero)
             {
                 throw new Win32Exception();
             }
 
             try
             {
-                int nPlanes = NativeMethods.GetDeviceCaps(hMemDC, NativeMethods.DeviceCap.PLANES);
+                int nPlanes = NativeMethods.GetDeviceCaps(screenDC, NativeMethods.DeviceCap.PLANES);
                 // With more than one colour plane, the depth is taken as 2 to the power of the
                 // plane count; otherwise bits per pixel is used. Example: 4 planes give 16.
-                _displayBpp = nPlanes > 1 ? (short)(1 << nPlanes) : (short)NativeMethods.GetDeviceCaps(hMemDC, NativeMethods.DeviceCap.BITSPIXEL);
+                _displayBpp = nPlanes > 1 ? (short)(1 << nPlanes) : (short)NativeMethods.GetDeviceCaps(screenDC, NativeMethods.DeviceCap.BITSPIXEL);
 
                 // The Graphics is disposed before ReleaseDC in finally, so it never uses a
                 // released DC.
-                using (var graphics = Graphics.FromHdc(hMemDC))
+                using (var graphics = Graphics.FromHdc(screenDC))
                 {
                     _dpiX = graphics.DpiX;
                     _dpiY = graphics.DpiY;
@@ -199,7 +199,7 @@ namespace Obrotro.Console.CommonControls.IconConverter.Controls
             }
             finally
             {
-                NativeMethods.ReleaseDC(IntPtr.Zero, hMemDC);
+                NativeMethods.ReleaseDC(IntPtr.Zero, screenDC);
             }
         }
 
