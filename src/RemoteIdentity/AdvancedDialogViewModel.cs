@@ -248,9 +248,9 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
 
         public void UpdateColumnVisibility()
         {
-            var gc = this.ColumnManager;
+            var columnManager = this.ColumnManager;
 
-            if (gc == null || gc.GroupedColumns == null)
+            if (columnManager == null || columnManager.GroupedColumns == null)
             {
                 return;
             }
@@ -258,7 +258,7 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
             this.Dispatcher.BeginInvoke(
                 new Action(() =>
                 {
-                    foreach (var column in gc.GroupedColumns["UserOrGroup"])
+                    foreach (var column in columnManager.GroupedColumns["UserOrGroup"])
                     {
                         // Uses the fixed AccountType, not EffectiveAccountType, so choosing other
                         // object types never changes these columns. They are hidden only for
