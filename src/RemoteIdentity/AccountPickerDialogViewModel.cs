@@ -164,11 +164,11 @@ namespace Obrotro.Console.CommonControls.RemoteIdentity
                 if (hasMultiple)
                 {
                     ShowErrorMessage(RemoteIdentityResources.AccountPickerDialogViewModel_Error_SingleSelect);
-                    newAccounts = AccountNames
-                        .SelectMany(entry => entry.AccountName.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries), (entry, account) => new { entry, account })
-                        .Select(a => new {a, trimmed = a.account.Trim()})
-                        .Where(a => !String.IsNullOrEmpty(a.trimmed))
-                        .Select(a => new AccountViewModel(Container, a.trimmed))
+                    newAccounts = (from entry in AccountNames
+                                   from account in entry.AccountName.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                                   let trimmed = account.Trim()
+                                   where !String.IsNullOrEmpty(trimmed)
+                                   select new AccountViewModel(Container, trimmed))
                         .ToList();
                     Invoke(() => AccountNames.ClearAndAddRange(newAccounts));
                     return false;
