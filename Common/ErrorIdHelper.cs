@@ -17,10 +17,10 @@ namespace Obrotro.Console.Common
         /// </summary>
         public static string GenerateErrorId(IUnityContainer container, Type[] typesToSkip)
         {
-            var frame = new StackTrace().GetFrames()
+            var method = new StackTrace().GetFrames()
                 .Select(f => f.GetMethod())
                 .FirstOrDefault(m => m != null && m.DeclaringType != typeof(ErrorIdHelper) && (typesToSkip == null || !typesToSkip.Contains(m.DeclaringType)));
-            return Hash(frame == null ? "unknown" : frame.DeclaringType + "." + frame.Name);
+            return Hash(method == null ? "unknown" : method.DeclaringType + "." + method.Name);
         }
 
         /// <summary>
