@@ -53,8 +53,7 @@ namespace Obrotro.Console.Common
 
             foreach (var item in items)
             {
-                var current = item;
-                InvokeUntimedWithoutExceptionHandling(dispatcher, () => itemAction(current));
+                InvokeUntimedWithoutExceptionHandling(dispatcher, () => itemAction(item));
             }
         }
 
