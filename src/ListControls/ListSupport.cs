@@ -93,7 +93,7 @@ namespace Obrotro.Console.CommonControls.ListControls
         /// <param name="selection">Currently selected items to toggle.</param>
         public static void ToggleSelectedItemsCheckedState(IEnumerable selection)
         {
-            bool setAllToFalse = false;
+            bool newCheckedState = false;
             bool first = false;
             // Disabled items and items that are not ViewModelBase are left untouched.
             IEnumerable<ViewModelBase> enabledItems = from ViewModelBase vmb in selection.OfType<ViewModelBase>()
@@ -107,10 +107,10 @@ namespace Obrotro.Console.CommonControls.ListControls
                     // The first enabled item sets the direction for all: if it is unchecked or
                     // indeterminate, everything is checked; if it is checked, everything is
                     // unchecked.
-                    setAllToFalse = vmb.IsChecked != true;
+                    newCheckedState = vmb.IsChecked != true;
                     first = true;
                 }
-                vmb.IsChecked = setAllToFalse;
+                vmb.IsChecked = newCheckedState;
             }
         } 
 
@@ -281,8 +281,8 @@ namespace Obrotro.Console.CommonControls.ListControls
             bool? headerChecked;
             // True when at least one watched item is enabled; with none enabled the header is
             // disabled and works out its state from all items.
-            bool allItemsEnabled = _viewModelChangeListenedTo.Any(vm => vm.IsEnabled == true);
-            if (allItemsEnabled)
+            bool anyItemEnabled = _viewModelChangeListenedTo.Any(vm => vm.IsEnabled == true);
+            if (anyItemEnabled)
             {
                 // With enabled items present, disabled items are ignored. For example, with two
                 // enabled items, one checked and one unchecked, the header is indeterminate
@@ -318,7 +318,7 @@ namespace Obrotro.Console.CommonControls.ListControls
                 }
             }
 
-            _listControl.IsHeaderEnabled = allItemsEnabled;
+            _listControl.IsHeaderEnabled = anyItemEnabled;
             _listControl.IsHeaderChecked = headerChecked;
             _updatingItemCheckBox = false;
             //allow other tasks to update the checked state
