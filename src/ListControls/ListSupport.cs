@@ -297,7 +297,7 @@ namespace Obrotro.Console.CommonControls.ListControls
                 }
                 else
                 {
-                    headerChecked = (bool?)null;
+                    headerChecked = null;
                 }
             }
             else
@@ -314,7 +314,7 @@ namespace Obrotro.Console.CommonControls.ListControls
                 }
                 else
                 {
-                    headerChecked = (bool?)null;
+                    headerChecked = null;
                 }
             }
 
