@@ -75,7 +75,7 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
 
             // If both arguments were the same list, every change would be applied to that list a
             // second time.
-            if ((object)firstList == secondList) throw new InvalidOperationException("First and second lists cannot be the same list");
+            if (firstList == secondList) throw new InvalidOperationException("First and second lists cannot be the same list");
             // At least one side must be writable, or no change could ever be applied.
             if (firstList.IsReadOnly && secondList.IsReadOnly) throw new InvalidOperationException("Both lists cannot be readonly");
 
@@ -211,11 +211,11 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
             try
             {
                 _updating = true;
-                if ((object)observableCollection == _firstList)
+                if (observableCollection == _firstList)
                 {
                     PerformSyncAction(_firstList, _secondList, _firstToSecondConverter, collectionChangeArgs);
                 }
-                else if ((object)observableCollection == _secondList)
+                else if (observableCollection == _secondList)
                 {
                     PerformSyncAction(_secondList, _firstList, _secondToFirstConverter, collectionChangeArgs);
                 }
