@@ -112,11 +112,11 @@ namespace Obrotro.Console.CommonControls.ListSynchronizer
                 return false;
             }
 
-            if ((object)observableCollection == _firstList)
+            if (observableCollection == _firstList)
             {
                 PerformSyncAction(_firstList, _secondList, _firstToSecondConverter, collectionChangeArgs);
             }
-            else if ((object)observableCollection == _secondList)
+            else if (observableCollection == _secondList)
             {
                 PerformSyncAction(_secondList, _firstList, _secondToFirstConverter, collectionChangeArgs);
             }
