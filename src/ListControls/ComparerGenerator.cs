@@ -106,9 +106,9 @@ namespace Obrotro.Console.CommonControls.ListControls
             var xLeftMemberExpression = Expression.Property(Expression.Convert(xParameter, sortOnType), property);
             var yRightMemberExpression = Expression.Property(Expression.Convert(yParameter, sortOnType), property);
 
-            var const1 = Expression.Constant(sortDefinition.Comparer);
+            var comparerConstant = Expression.Constant(sortDefinition.Comparer);
             var compareMethodInfo = iComparerOfPropertyType.GetMethods().Single();
-            var expression = Expression.Call(const1, compareMethodInfo, xLeftMemberExpression, yRightMemberExpression);
+            var expression = Expression.Call(comparerConstant, compareMethodInfo, xLeftMemberExpression, yRightMemberExpression);
 
             // Descending negates each comparer result, e.g. 3 becomes -3, so each definition keeps
             // its own direction.
