@@ -8,14 +8,14 @@ namespace Obrotro.Console.CommonControls.ListControls
         /// <summary>
         /// The binding for sourceDependencyProperty object is copied over to the target object's dependency property.
         /// </summary>
-        internal static void CopyDependencyPropertyBinding(DependencyObject source, FrameworkElement target, DependencyProperty sourceDependencyProperty, DependencyProperty targetDependencyObject)
+        internal static void CopyDependencyPropertyBinding(DependencyObject source, FrameworkElement target, DependencyProperty sourceDependencyProperty, DependencyProperty targetDependencyProperty)
         {
             // GetBinding returns null when the source property has no Binding, including when it
             // is set by a MultiBinding or PriorityBinding.
             Binding sourceBinding = BindingOperations.GetBinding(source, sourceDependencyProperty);
             // The same Binding instance is shared, so target and source then both resolve it
             // against their own DataContext. Without one, only a binding on the target is cleared.
-            ApplyBinding(target, targetDependencyObject, sourceBinding);
+            ApplyBinding(target, targetDependencyProperty, sourceBinding);
         }
 
         /// <summary>
