@@ -193,11 +193,11 @@ namespace Obrotro.Console.CommonControls.DragDrop
             const int EdgeSize = 3;
             var parentContainer = VisualTreeHelper.GetParent(container);
             DropTargetLocation dropTargetLocation;
-            var parent = parentContainer as StackPanel;
-            var parent2 = parentContainer as VirtualizingStackPanel;
-            if (parent != null || parent2 != null)
+            var stackPanel = parentContainer as StackPanel;
+            var virtualizingStackPanel = parentContainer as VirtualizingStackPanel;
+            if (stackPanel != null || virtualizingStackPanel != null)
             {
-                var orientation = parent != null ? parent.Orientation : parent2.Orientation;
+                var orientation = stackPanel != null ? stackPanel.Orientation : virtualizingStackPanel.Orientation;
                 var mousePos = e.GetPosition(container);
                 if (orientation == Orientation.Vertical)
                 {
