@@ -613,8 +613,8 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
                         treeItem.Expanded += ExpandTreeNode;
 
                         // Only add a place holder if we don't expand immediately
-                        var ephIte = new ExpandingPlaceholder(Container) { Parent = treeItem };
-                        treeItem.Children.Add(ephIte);
+                        var placeholder = new ExpandingPlaceholder(Container) { Parent = treeItem };
+                        treeItem.Children.Add(placeholder);
                     }
 
                     // add them to the target collection
