@@ -558,24 +558,24 @@ namespace Obrotro.Console.CommonControls.TreeViewSupport
             IList<TreeItemViewModel> rawitems = new List<TreeItemViewModel>();
             foreach (var item in objects)
             {
-                var i = ConvertToViewModel(item);
-                if (i != null)
+                var viewModel = ConvertToViewModel(item);
+                if (viewModel != null)
                 {
                     // Expand-now items get their children loaded now, recursively and on the same
                     // worker thread, before the parent list is returned.
-                    if (IsExpandNowNode(i))
+                    if (IsExpandNowNode(viewModel))
                     {
                         // This is where we make the recursive call to add children
                         // for expand now children
-                        var grandchildren = GetChildrenForObject(i, null);
+                        var grandchildren = GetChildrenForObject(viewModel, null);
 
                         _dispatcher.Invoke(() =>
                         {
-                            AddNodesToTree(i, i.Children, grandchildren);
+                            AddNodesToTree(viewModel, viewModel.Children, grandchildren);
                         });
                     }
 
-                    rawitems.Add(i);
+                    rawitems.Add(viewModel);
                 }
             }
 
